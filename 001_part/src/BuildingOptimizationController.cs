@@ -1,0 +1,181 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using System.Collections;
+[Serializable]
+public class BuildingOptimizationController
+	:
+	MonoBehaviour
+{
+	public bool useCameraLayers = true;
+
+	private Transform cam;
+
+	public float distanceThreshold = 4450;
+
+	public float loopAfterHowManySeconds = 2;
+
+	public float cooldown;
+
+	public bool useLooperMethod = true;
+
+	public int buildingsPerFrame = 3;
+
+	private Transform[] buildings;
+
+	public int looper;
+
+	[NonSerialized]
+	public static BuildingOptimizationController boc;
+
+	public static  void SetDistance(float newDistance)
+	{
+		if (boc != null)
+		{
+			boc.distanceThreshold = newDistance;
+		}
+	}
+
+	public virtual  void Start()
+	{
+		boc = this;
+		if (GameObject.Find("Main Camera") != null)
+		{
+			cam = GameObject.Find("Main Camera").transform;
+		}
+		if (cam != null && cam.camera != null && useCameraLayers)
+		{
+			int num = 32;
+			float[] array = new float[num];
+			for (int i = 0; i < array.Length; i++)
+			{
+				array[i] = distanceThreshold;
+			}
+			array[11] = distanceThreshold;
+			array[12] = 15000f;
+			array[13] = 10000f;
+			array[14] = 4000f;
+			array[15] = 10000f;
+			cam.camera.layerCullDistances = array;
+			UnityEngine.Object.Destroy(this);
+		}
+		else
+		{
+			cooldown = 0;
+			UnityScript.Lang.Array list = new UnityScript.Lang.Array();
+			list.Clear();
+			IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
+			while (enumerator.MoveNext())
+			{
+				object current = enumerator.Current;
+				Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
+				if (child != null)
+				{
+					list.Add(child);
+				}
+				child.gameObject.active = false;
+			}
+			buildings = (Transform[])list.ToBuiltin(typeof(Transform));
+			looper = 0;
+			CalculateAtStart();
+		}
+	}
+
+	public virtual  void Update()
+	{
+		if (!useCameraLayers)
+		{
+			if (useLooperMethod)
+			{
+				LooperMethod();
+			}
+			else
+			{
+				OriginalMethod();
+			}
+		}
+	}
+
+	public virtual  void CalculateAtStart()
+	{
+		if (cam != null)
+		{
+			MonoBehaviour.print("running loop");
+			int num = 0;
+			IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
+			while (enumerator.MoveNext())
+			{
+				object current = enumerator.Current;
+				Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
+				if (Vector3.Distance(child.position, cam.position) < distanceThreshold)
+				{
+					if (!child.gameObject.active)
+					{
+						child.gameObject.SetActiveRecursively(true);
+						num++;
+					}
+				}
+				else if (child.gameObject.active)
+				{
+					child.gameObject.SetActiveRecursively(false);
+				}
+			}
+			MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition("activated ", num), " buildings"));
+		}
+	}
+
+	public virtual  void LooperMethod()
+	{
+		for (int i = 0; i < buildingsPerFrame; i++)
+		{
+			if (buildings.Length > 0 && buildings[looper] != null && Vector3.Distance(buildings[looper].position, cam.position) < distanceThreshold)
+			{
+				if (!buildings[looper].gameObject.active)
+				{
+					buildings[looper].gameObject.active = true;
+				}
+			}
+			else if (buildings.Length > 0 && buildings[looper] != null && buildings[looper].gameObject.active)
+			{
+				buildings[looper].gameObject.active = false;
+			}
+			looper++;
+			if (looper > buildings.Length - 1)
+			{
+				looper = 0;
+			}
+		}
+	}
+
+	public virtual  void OriginalMethod()
+	{
+		if (cooldown <= 0)
+		{
+			cooldown = loopAfterHowManySeconds;
+			if (cam != null)
+			{
+				IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
+				while (enumerator.MoveNext())
+				{
+					object current = enumerator.Current;
+					Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
+					if (Vector3.Distance(child.position, cam.position) < distanceThreshold)
+					{
+						if (!child.gameObject.active)
+						{
+							child.gameObject.SetActiveRecursively(true);
+						}
+					}
+					else if (child.gameObject.active)
+					{
+						child.gameObject.SetActiveRecursively(false);
+					}
+				}
+			}
+		}
+		else
+		{
+			cooldown -= Time.deltaTime;
+		}
+	}
+}

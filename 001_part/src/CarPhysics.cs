@@ -1,0 +1,37 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+[Serializable]
+public class CarPhysics
+	:
+	MonoBehaviour
+{
+	[NonSerialized]
+	public static int repeat;
+
+	[NonSerialized]
+	public static RaycastHit hit;
+
+	[NonSerialized]
+	public static Vector3 dir;
+
+	[NonSerialized]
+	public static Rigidbody body;
+
+	[NonSerialized]
+	public static bool debug = true;
+
+	public virtual void FixedUpdate()
+	{
+		if (repeat > 0)
+		{
+			if (debug)
+			{
+				Debug.Log(RuntimeServices.op_Addition("CAR PHYSICS - Repeating Force: ", repeat));
+			}
+			repeat--;
+			body.AddForceAtPosition(dir, hit.point, ForceMode.Impulse);
+			body.AddForceAtPosition(Vector3.up, body.transform.position, ForceMode.Impulse);
+		}
+	}
+}

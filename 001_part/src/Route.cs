@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class Route
+	:
+	MonoBehaviour
+{
+	public float bonusDistance;
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RudderMovement : MonoBehaviour
+{
+	public ae ui;
+	public bool useYaxis;
+	public bool invertValue;
+
+	public virtual void Start()
+	{
+		if (GameObject.Find("AIRPLANE") != null && (ae)GameObject.Find("AIRPLANE").GetComponent(typeof(ae)) != null)
+		{
+			ui = (ae)GameObject.Find("AIRPLANE").GetComponent(typeof(ae));
+		}
+	}
+
+	public virtual void Update()
+	{
+		if ((bool)ui)
+		{
+			if (useYaxis)
+			{
+				float angle = !(invertValue) ? ((ui.rudderSlider * 25) * -1) : (ui.rudderSlider * 25);
+				Vector3 localEulerAngles = transform.localEulerAngles;
+				localEulerAngles.y = angle;
+				transform.localEulerAngles = localEulerAngles;
+			}
+			else
+			{
+				float angle = !(invertValue) ? ((ui.rudderSlider * 25) * -1) : (ui.rudderSlider * 25);
+				Vector3 localEulerAngles = transform.localEulerAngles;
+				localEulerAngles.x = angle;
+				transform.localEulerAngles = localEulerAngles;
+			}
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class SmallPropOptimizationController
+	:
+	MonoBehaviour
+{
+	private Transform cam;
+
+	public float distanceThreshold = 2000;
+
+	public float loopAfterHowManySeconds = 2;
+
+	public float cooldown;
+
+	public int propsPerFrame = 10;
+
+	private Renderer[] props;
+
+	public int looper;
+
+	public static  void SetDistance(float newDistance)
+	{
+		if (BuildingOptimizationController.boc != null)
+		{
+			BuildingOptimizationController.boc.distanceThreshold = newDistance;
+		}
+	}
+
+	public virtual  void Start()
+	{
+		if (GameObject.Find("Main Camera") != null)
+		{
+			cam = GameObject.Find("Main Camera").transform;
+		}
+		cooldown = 0;
+		GameObject[] array = GameObject.FindGameObjectsWithTag("SmallProps");
+		UnityScript.Lang.Array list = new UnityScript.Lang.Array();
+		list.Clear();
+		int num = 0;
+		GameObject[] array2 = array;
+		for (int num2 = array2.Length; num < num2; num++)
+		{
+			if (array2[num] != null && array2[num].renderer != null)
+			{
+				list.Add(array2[num].renderer);
+				array2[num].renderer.enabled = false;
+			}
+		}
+		props = (Renderer[])list.ToBuiltin(typeof(Renderer));
+		looper = 0;
+	}
+
+	public virtual  void Update()
+	{
+		for (int i = 0; i < propsPerFrame; i++)
+		{
+			if (props.Length > 0 && props[looper] != null && props[looper].renderer != null && Vector3.Distance(props[looper].transform.position, cam.position) < distanceThreshold)
+			{
+				props[looper].renderer.enabled = true;
+			}
+			else if (props.Length > 0 && props[looper] != null && props[looper].renderer != null)
+			{
+				props[looper].renderer.enabled = false;
+			}
+			looper++;
+			if (looper > props.Length - 1)
+			{
+				looper = 0;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MegaChannel
+{
+	Red,
+	Green,
+	Blue,
+	Alpha,
+}

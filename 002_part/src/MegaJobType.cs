@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MegaJobType
+{
+	Modifier,
+	FaceNormalCalc,
+	VertexNormalCalc,
+	FaceTangentCalc,
+	VertexTangentCalc,
+}

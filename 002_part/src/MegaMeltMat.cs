@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MegaMeltMat
+{
+	Ice,
+	Glass,
+	Jelly,
+	Plastic,
+	Custom
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Mega mod context - MegaModifiers container struct.
+/// </summary>
+public struct MegaModContext
+{
+	public MegaBox3		bbox;
+	public Vector3		Offset;
+	public MegaModifiers mod;
+	public GameObject	go;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MegaPaintMode
+{
+	Add,
+	Subtract,
+	Set,
+	Multiply,
+}

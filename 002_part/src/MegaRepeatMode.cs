@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum MegaRepeatMode
+{
+	Loop,
+	Clamp,
+	PingPong
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MegaRubberType
+{
+	Custom,
+	SoftRubber,
+	HardRubber,
+	Jelly,
+	SoftLatex	
+}

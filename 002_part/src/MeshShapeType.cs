@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MeshShapeType
+{
+	Fill,
+	Tube,
+	Line,
+	Lathe,
+}
