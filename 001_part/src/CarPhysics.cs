@@ -21,6 +21,14 @@ public class CarPhysics
 	[NonSerialized]
 	public static bool debug = true;
 
+	public static void Setup(RaycastHit theHit, Vector3 direction)
+	{
+		hit = theHit;
+		dir = direction;
+		body = theHit.rigidbody;
+		repeat = 10;
+	}
+
 	public virtual void FixedUpdate()
 	{
 		if (repeat > 0)

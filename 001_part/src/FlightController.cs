@@ -8,13 +8,13 @@ public class FlightController : MonoBehaviour {
 	public GameMode gameMode = GameMode.Landed; //start in landed mode by default!
 	public GameGUI ui;
 	public GearsAndFlaps gearsAndFlaps;
-	public StallDetection stallDetection;
-	public Landed landed;
-	public Landing landing;
+	public StallDetectionV2 stallDetection;
+	public LandedV2 landed;
+	public LandingV2 landing;
 	public EngineAudio engine;
 	public Renderer[] deleteObjects;
 	public GravityEngine gravity;
-	public thePrefabs prefabs;
+	public thePrefabsV2 prefabs;
 	public bool turnOffEngineAudioInEditor = true;
 	
 	private RaycastHit hit;
@@ -522,7 +522,7 @@ public class FlightController : MonoBehaviour {
 		if(prefabs.loaded != null && prefabs.invertForward == true) { prefabs.loaded.transform.forward = -prefabs.loaded.transform.forward; }
 		DestroyThis();
 		
-		ui.gameObjectGUI.SendMessage("crash - GameMode: " + gameMode.ToString());
+		ui.gameObjectGUI.SendMessage("crash");
 		
 		Debug.Log("Remote - Crashed!");
 	}

@@ -156,7 +156,7 @@ using UnityEngine;
 			ui.cam = (CameraController)GameObject.Find("CameraParent").GetComponent(typeof(CameraController));
 		}
 		
-		ui.comp = (UI)GetComponent("UI");
+		ui.comp = (FlightUI)GetComponent("FlightUI");
 		
 		setCalibration();
 		

@@ -3,15 +3,15 @@ using UnityEngine;
 [System.Serializable]
 public class RudderMovement : MonoBehaviour
 {
-	public ae ui;
+	public FlightUI ui;
 	public bool useYaxis;
 	public bool invertValue;
 
 	public virtual void Start()
 	{
-		if (GameObject.Find("AIRPLANE") != null && (ae)GameObject.Find("AIRPLANE").GetComponent(typeof(ae)) != null)
+		if (GameObject.Find("AIRPLANE") != null && (FlightUI)GameObject.Find("AIRPLANE").GetComponent(typeof(FlightUI)) != null)
 		{
-			ui = (ae)GameObject.Find("AIRPLANE").GetComponent(typeof(ae));
+			ui = (FlightUI)GameObject.Find("AIRPLANE").GetComponent(typeof(FlightUI));
 		}
 	}
 

@@ -85,7 +85,7 @@ public class thePrefabsV2
 [Serializable]
 public class GameGUIV2
 {
-	public AeroplaneController comp;
+	public FlightUI comp;
 
 	public float minVSlider;
 	public float maxVSlider = 1000f;
