@@ -50,9 +50,11 @@ namespace UnityEngine
 			pressedCollider = null;
 		}
 
-		// Builds a scene as Unity loads one: every object and its fields first, then Awake on each active script.
-		public static void Build(Action scene)
+		// Builds the level's scene as Unity loads one: every object and its fields first, then Awake on each active script.
+		public static void Build(string level, Action scene)
 		{
+			Application.loadedLevelName = level;
+			Time.timeSinceLevelLoad = 0;
 			building = true;
 			try { scene(); }
 			finally { building = false; }
@@ -61,6 +63,9 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 						if (c is MonoBehaviour && !c.destroyed) Awake((MonoBehaviour)c);
 		}
+
+		// Every object in the scene, active or not, in the order they were made.
+		public static List<GameObject> SceneObjects() { return objects.FindAll(go => go.inScene); }
 
 		// A prefab template: kept out of the scene, so it gets no calls until it is instantiated.
 		public static GameObject Prefab(string name)
