@@ -1,26 +1,28 @@
-// The scenes that the example (and the tests) build, one method a scene, in the files beside this one: only the
-// objects, components, tags, names and settings that the scripts look up or that their inspector fields need.
-// Art is blank placeholders.
+// The scenes that the example (and the tests) build: each public method of Scenes without parameters builds the scene
+// of its name, with only the objects, components, tags, names and settings that the scripts look up or that their
+// inspector fields need. Art is blank placeholders.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+	static IEnumerable<MethodInfo> Builders()
 	{
-		{ "PlaneSelectClassic", PlaneSelectClassic },
-	};
+		return typeof(Scenes).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.GetParameters().Length == 0 && m.ReturnType == typeof(void));
+	}
 
-	public static IEnumerable<string> Names { get { return builders.Keys; } }
-	public static bool Known(string level) { return builders.ContainsKey(level); }
+	public static IEnumerable<string> Names { get { return Builders().Select(m => m.Name); } }
+	public static bool Known(string level) { return Names.Contains(level); }
 
 	// Builds the scene of that level, if it is one of these.
 	public static bool Load(string level)
 	{
-		Action build;
-		if (!builders.TryGetValue(level, out build)) return false;
-		Engine.Build(level, build);
+		MethodInfo build = Builders().FirstOrDefault(m => m.Name == level);
+		if (build == null) return false;
+		Engine.Build(level, () => build.Invoke(null, null));
 		return true;
 	}
 
