@@ -121,7 +121,8 @@ public class MenuTests : SceneTest
 		Assert.InRange(camera.position.z, -10, 10);
 		Assert.Equal(0.5f, background.color.a, 2);
 		Engine.Frames(540);
-		Assert.Equal(-10, camera.position.z, 3);
+		Assert.InRange(camera.position.z, -10, -9.99f);
+		Assert.Null(camera.GetComponent<CoolCameraPan>());
 		Assert.InRange(background.color.a, 1, 1 + 1 / 120f);
 	}
 }

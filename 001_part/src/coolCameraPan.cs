@@ -21,6 +21,6 @@ public class CoolCameraPan : MonoBehaviour
 		Vector3 position = transform.position;
 		position.z = Mathf.Lerp(transform.position.z, cache, speed * Time.deltaTime);
 		transform.position = position;
-		if(transform.position.z == cache) Destroy(this);
+		if(Mathf.Abs(transform.position.z - cache) < 0.01f) Destroy(this);
 	}
 }
