@@ -45,6 +45,8 @@ public class UniflowThumbnail : MonoBehaviour
     public void Flip( EThumbnailFlippingAnimation a_eAnimation, bool a_bForceEnd )
     {
         m_eAnimation = isZoomed ? EThumbnailFlippingAnimation.Zoom : a_eAnimation;
+        // Zoomed thumbnails show the zoom material
+        renderer.material = m_eAnimation == EThumbnailFlippingAnimation.Zoom ? m_rZoomMaterial : m_rThumbnailMaterial;
         Vector3 f3Position, f3Rotation;
         float fScale;
         FlippingPose( m_eAnimation, out f3Position, out f3Rotation, out fScale );
@@ -102,6 +104,7 @@ public class UniflowThumbnail : MonoBehaviour
         Quaternion oLocalRotation = transform.localRotation;
         transform.position = a_f3WorldPosition;
         transform.rotation = a_oWorldRotation;
+        renderer.material = m_rZoomMaterial;
         m_bZoomingOut = true;
         MoveTo( false, f3LocalPosition, oLocalRotation, transform.localScale, m_rGallery.zoomingDuration );
     }
