@@ -52,6 +52,7 @@ public class PlaneSelectTests : SceneTest
 		Assert.Equal(100, ui.thumbs[4].eulerAngles.y, 1);
 		Assert.Equal(260, ui.thumbs[6].eulerAngles.y, 1);
 		for (int i = 0; i < 9; i++) Near(ui.thumbs[i].position, ui.planes[i].position);
+		Assert.Empty(log);
 	}
 
 	[Theory]
@@ -129,6 +130,7 @@ public class PlaneSelectTests : SceneTest
 		Near(new Vector3(0, 0, -0.5f), ui.thumbs[1].position);
 		Assert.Equal(100, ui.thumbs[0].eulerAngles.y, 1);
 		Assert.All(ui.thumbs, t => Assert.DoesNotContain(UniflowGallery.mc_oZoomMaterialPath, t.renderer.material.name));
+		Assert.Empty(log);
 	}
 
 	[Fact]
