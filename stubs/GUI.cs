@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI and GUI elements (UnityEngine): GUI, GUISkin, GUIStyle, GUITexture,
 // GUIText. Each GUI call records what it draws (Engine.Drawn); a button answers a press that begins inside it, a slider
-// follows a press held inside it.
+// follows the press that began inside it.
 using System;
 using System.Collections.Generic;
 
@@ -58,13 +58,18 @@ namespace UnityEngine
 		static GUISkin m_Skin, defaultSkin = new GUISkin();
 		static List<Vector2> groups = new List<Vector2>();
 		static bool pressUsed;
+		static Rect? hotSlider;
 
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static Color color = Color.white;
 		public static Color contentColor = Color.white;
 		public static GUISkin skin { get { return m_Skin ?? defaultSkin; } set { m_Skin = value; } }
 
-		internal static void BeginFrame() { pressUsed = false; }
+		internal static void BeginFrame()
+		{
+			pressUsed = false;
+			if (Input.GetMouseButtonDown(0)) hotSlider = null;
+		}
 		internal static void ResetState()
 		{
 			matrix = Matrix4x4.identity;
@@ -148,11 +153,17 @@ namespace UnityEngine
 			return value;
 		}
 
+		// As in Unity, a slider that takes a press follows the finger, clamped to its ends, until the finger lifts.
 		static float Slide(Rect r, float value, float start, float end, bool horizontal)
 		{
 			Vector2 p = Pointer();
-			if (!Input.GetMouseButton(0) || !r.Contains(p)) return value;
-			if (Input.GetMouseButtonDown(0)) pressUsed = true;
+			if (!Input.GetMouseButton(0)) return value;
+			if (Input.GetMouseButtonDown(0) && !pressUsed && r.Contains(p))
+			{
+				pressUsed = true;
+				hotSlider = OnScreen(r);
+			}
+			else if (Input.GetMouseButtonDown(0) || !hotSlider.Equals(OnScreen(r))) return value;
 			float t = horizontal ? (p.x - r.x) / r.width : (p.y - r.y) / r.height;
 			return start + (end - start) * Mathf.Clamp01(t);
 		}
