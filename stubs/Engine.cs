@@ -375,7 +375,7 @@ namespace UnityEngine
 			finger = lastFinger = Vector2.zero;
 			held = pressPending = liftPending = down = up = false;
 			current = new Touch[0];
-			acceleration = new Vector3(0, 0, -1);
+			acceleration = new Vector3(0, 0, -1); // a device lying at rest, face up, as Unity reads it
 		}
 	}
 

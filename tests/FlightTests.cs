@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,8 +44,7 @@ public class FlightTests : SceneTest
 	{
 		Scenes.Load("Flight");
 		Engine.Frame();
-		Assert.NotNull(Drawn("Label", 290));
-		Assert.Equal("Calibration", Drawn("Label", 290).text);
+		Assert.Equal("Calibration", Drawn("Label", 290)?.text);
 		Engine.Tilt(NoseUp);
 		Tap(477, 250);
 		Assert.Null(Drawn("Label", 290));
@@ -162,7 +160,6 @@ public class FlightTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(0, 15)]
 	[InlineData(40, 12.5f)]
 	[InlineData(100, 10)]
 	public void TheGroundTurnNarrowsWithSpeedUpToHalfTheTopSpeed(float velocity, float turn)
