@@ -64,13 +64,15 @@ public static class Commands
 		return s.ToString();
 	}
 
-	// An object's world position, euler angles, whether it is active, and its renderer's enabled state.
+	// An object's world position, euler angles, whether it is active, its renderer's enabled state and its GUITexture's.
 	public static string Show(string name)
 	{
 		GameObject go = GameObject.Find(name) ?? Engine.SceneObjects().Find(o => o.name == name);
 		if (go == null) return name + ": not found\n";
 		Renderer r = go.renderer;
-		return String.Format(Invariant, "{0}: position {1} euler {2} active {3} renderer {4}\n", name, go.transform.position,
-			go.transform.eulerAngles, go.activeInHierarchy, r == null ? "none" : (r.enabled ? "on" : "off"));
+		GUITexture t = go.guiTexture;
+		return String.Format(Invariant, "{0}: position {1} euler {2} active {3} renderer {4}{5}\n", name, go.transform.position,
+			go.transform.eulerAngles, go.activeInHierarchy, r == null ? "none" : (r.enabled ? "on" : "off"),
+			t == null ? "" : String.Format(Invariant, " GUITexture {0} {1}", t.enabled ? "on" : "off", t.pixelInset));
 	}
 }

@@ -9,6 +9,7 @@ public static partial class Scenes
 	{
 		Runway(Vector3.zero, 6000);
 		Flyable(new Vector3(0, 1.55f, -2800));
+		MapCockpitAndPlatform(new Vector3(-4000, 0, -4000), new Vector3(4000, 0, 4000), new Vector3(1500, 300, 2500));
 	}
 
 	// What every flight scene holds: the camera rig, the "GUI" object (which receives "crash") and the AIRPLANE.
