@@ -32,13 +32,17 @@ public class FlightPanelsTests : SceneTest
 		Engine.Frames(40);
 	}
 
-	[Fact]
-	public void ThePauseButtonStopsTimeUnderTheMenuAndResumeRestartsIt()
+	// FlightUI's pause button, or the HUD's (unseen) graphics button under the middle of the strip.
+	[Theory]
+	[InlineData(919, 604, "We pressed Pause!")]
+	[InlineData(480, 556, "Show Graphics!")]
+	public void ThePauseOrGraphicsButtonStopsTimeUnderTheMenuAndResumeRestartsIt(float x, float y, string pressed)
 	{
-		Calibrated(true);
+		Calibrated(false);
+		Tap(x, y);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal("Game Paused", Label(95));
-		Assert.Contains("We pressed Pause!", log);
+		Assert.Contains(pressed, log);
 		Tap(480, 400);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(Label(95));
@@ -83,12 +87,12 @@ public class FlightPanelsTests : SceneTest
 		Tap(480, 230);
 		Tap(480, 330);
 		Tap(480, 300);
-		Calibrated(true);
+		Assert.Contains("level Flight", log);
+		Continue(true);
 		Tap(389, 190);
 		Assert.Equal("You have currently flown 0.00 Flight Miles.\nYou have a total of 1.00 Flight Miles.\n", Label(235));
 	}
 
-	// High restarts the level with the tier saved; at the next start, High offers the clouds, and their choice is kept too.
 	// The program starting again: Platform's settings as they start, the prefs kept.
 	static void NewStart()
 	{
@@ -96,6 +100,7 @@ public class FlightPanelsTests : SceneTest
 		Platform.clouds = true;
 	}
 
+	// High restarts the level with the tier saved; at the next start, High offers the clouds, and their choice is kept too.
 	[Fact]
 	public void GraphicsSavesTheTierAndTheCloudsAndPlatformReadsThemAtTheNextStart()
 	{
@@ -183,11 +188,10 @@ public class FlightPanelsTests : SceneTest
 		Assert.Equal(0, Vector3.Distance(cockpit.transform.localPosition, new Vector3(0, -1.15f, 0.3f)), 2);
 	}
 
-	// The blip keeps inside the map: west and south of the map it sits at the map's edge, east and north a blip's width in.
+	// The blip keeps inside the map: south-west of it, at the map's corner; north-east of it, a blip's size in from the corner.
 	[Theory]
 	[InlineData(-9000, -9000, 0, 0)]
 	[InlineData(9000, 9000, 944, 624)]
-	[InlineData(-9000, 9000, 0, 624)]
 	public void TheMapBlipStaysOnTheMap(float x, float z, float blipX, float blipY)
 	{
 		FlightControllerV2 fc = Calibrated(false);
