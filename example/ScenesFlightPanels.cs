@@ -1,4 +1,5 @@
-// The flight scenes' map overlay, cockpit instruments and graphics platform (PauseMenu, MapController, Cockpit, Platform).
+// The flight scenes' map overlay (MapController), cockpit instruments (Cockpit) and graphics settings (Platform, which
+// PauseMenu's graphics page sets).
 using UnityEngine;
 
 public static partial class Scenes
