@@ -1,0 +1,100 @@
+// The first flight model's scene: the AIRPLANE with FlightController, which draws its own controls (throttle, camera and map
+// buttons, status) and takes taps on its gear and flaps image "GUI/Gears"; "Main Camera" with CameraController; NearBounce's
+// crash screen on "GUI"; a map. The runway and the angle helpers are the "Flight" scene's builders.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	// A plane standing at the start of a 6 km runway, nose along +z, gear and flaps down.
+	public static void FlightClassic()
+	{
+		Runway(Vector3.zero, 6000);
+		MainCamera(null, Vector3.zero).AddComponent<CameraController>();
+		GameObject gui = Make("GUI");
+		gui.AddComponent<NearBounce>();
+		GameObject gears = Make("Gears", gui.transform, Vector3.zero);
+		gears.AddComponent<GUITexture>().pixelInset = new Rect(0, 0, 160, 80);
+		gears.AddComponent<desktopGuiPositioning>().location = dguiLocations.Bottom_Right;
+		FlightController fc = ClassicAirplane(new Vector3(0, 1.55f, -2800));
+		fc.prefabs.explosion = ClassicExplosion();
+		ClassicMap(3000);
+	}
+
+	// The AIRPLANE on layer 2 (its own rays skip it), its centre landed.planeHeight - 5 above the ground, with its force points
+	// as "Flight"'s plane has them (wings 3 m out, nose and tail 3 m ahead and behind, thrust at the nose, drops at the centre),
+	// the helpers, the flap pivots and the gear's animation, and the four gear and flaps images under their Resources paths.
+	static FlightController ClassicAirplane(Vector3 position)
+	{
+		GameObject plane = Make("AIRPLANE", null, position);
+		plane.layer = 2;
+		Transform t = plane.transform;
+		string[] names = { "forceWingLeft", "forceWingRight", "forceTailLeft", "forceTailRight", "forceNoseLeft", "forceNoseRight",
+			"forceNoseDown", "forceNoseUp", "forceThrust", "forceStraight", "forceDrop", "forceDrop2", "forceDrop3", "forceDrop4" };
+		Vector3[] places = { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(-1, 0, -3), new Vector3(1, 0, -3), new Vector3(-1, 0, 3),
+			new Vector3(1, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3) };
+		for (int i = 0; i < names.Length; i++) Make(names[i], t, i < places.Length ? places[i] : Vector3.zero);
+
+		FlightController fc = plane.AddComponent<FlightController>();
+		Rigidbody body = plane.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.drag = 0.2f;
+		plane.AddComponent<AudioSource>();
+		plane.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+
+		fc.landing.landingHelper = Helper<LandingAngleHelper>("LandingAngleHelper", t);
+		fc.stallDetection.steepAngleHelper = Helper<SteepAngleHelper>("SteepAngleHelper", t);
+		fc.stallDetection.diveHelper = Helper<StallingAngleHelper>("StallingAngleHelper", t);
+		fc.stallDetection.lowAngleHelper = Helper<StallingLowAngleHelper>("StallingLowAngleHelper", t);
+		Helper<ForwardAngleHelper>("ForwardAngleHelper", t);
+		fc.stallDetection.activated = true;
+		fc.prefabs.splash = Engine.Prefab("Splash");
+		fc.ui.calibrationSkin = Skin("Calibration", 0);
+		fc.ui.statusBox = Blank("statusBox", 239, 62);
+		fc.ui.uiBackground = Blank("uiBackground", 4, 4);
+		fc.ui.fixGearUIOffset = true;
+
+		GearsAndFlaps gf = fc.gearsAndFlaps;
+		gf.flapSetup.active = true;
+		gf.flapSetup.pivotL = Make("FlapLeft", t, new Vector3(-2, 0, -0.5f)).transform;
+		gf.flapSetup.pivotR = Make("FlapRight", t, new Vector3(2, 0, -0.5f)).transform;
+		gf.flapSetup.offRotationL = gf.flapSetup.offRotationR = Quaternion.identity;
+		gf.flapSetup.onRotationL = gf.flapSetup.onRotationR = Quaternion.Euler(30, 0, 0);
+		gf.gearSetup.active = true;
+		gf.gearSetup.animation = Make("Wheels", t, new Vector3(0, -1, 0)).AddComponent<Animation>();
+		gf.gearSetup.animation.AddClip(new AnimationClip(), gf.gearSetup.wheelsOut);
+		gf.gearSetup.animation.AddClip(new AnimationClip(), gf.gearSetup.wheelsIn);
+		string[] images = { "FlapsOffGearOff", "FlapsOffGearOn", "FlapsOnGearOn", "FlapsOnGearOff" };
+		gf.paths.flapsOffGearOff = "Gears/" + images[0];
+		gf.paths.flapsOffGearOn = "Gears/" + images[1];
+		gf.paths.flapsOnGearOn = "Gears/" + images[2];
+		gf.paths.flapsOnGearOff = "Gears/" + images[3];
+		foreach (string image in images) Engine.AddResource("Gears/" + image, Blank(image, 160, 80));
+		return fc;
+	}
+
+	// The least explosion that the crash needs (issue 7 builds the real ones): a prefab with PlanePhysicsExplode.
+	static GameObject ClassicExplosion()
+	{
+		GameObject explosion = Engine.Prefab("Explosion");
+		explosion.AddComponent<PlanePhysicsExplode>();
+		return explosion;
+	}
+
+	// The least map that the map button needs (issue 8 builds the real one): the full-screen map image with MapController,
+	// its blip, and the four reference corners of a square of that size around the origin.
+	static MapController ClassicMap(float size)
+	{
+		GameObject map = Make("Map");
+		map.AddComponent<GUITexture>().texture = Blank("map", 4, 4);
+		MapController mc = map.AddComponent<MapController>();
+		GameObject blip = Make("MapBlip");
+		mc.blip = blip.AddComponent<GUITexture>();
+		mc.blip.texture = Blank("blip", 16, 16);
+		mc.blip.pixelInset = new Rect(0, 0, 16, 16);
+		mc.references.left = Make("MapLeft", null, new Vector3(-size, 0, 0)).transform;
+		mc.references.right = Make("MapRight", null, new Vector3(size, 0, 0)).transform;
+		mc.references.top = Make("MapTop", null, new Vector3(0, 0, size)).transform;
+		mc.references.bottom = Make("MapBottom", null, new Vector3(0, 0, -size)).transform;
+		return mc;
+	}
+}
