@@ -77,18 +77,6 @@ public static partial class Scenes
 		Make("SteepAngleHelper", plane.transform, Vector3.zero).AddComponent<SteepAngleHelper>();
 		Make("StallingAngleHelper", plane.transform, Vector3.zero).AddComponent<StallingAngleHelper>();
 		Make("StallingLowAngleHelper", plane.transform, Vector3.zero).AddComponent<StallingLowAngleHelper>();
-		Make("MapTarget").AddComponent<MapTargetTracker>();
-
-		GameObject sun = Make("Sun", null, new Vector3(0, 1300, -500));
-		sun.AddComponent<Light>().enabled = false;
-		sun.AddComponent<PlaneLight>();
-		sun.AddComponent<PlaneLighting>().target = plane.transform;
-
-		PlaneShadow shadow = Make("PlaneShadow", plane.transform, new Vector3(0, -3, 0)).AddComponent<PlaneShadow>();
-		shadow.theRenderer = Make("ShadowMesh", shadow.transform, new Vector3(0, -1, 0)).AddComponent<Renderer>();
-		shadow.theRenderer.sharedMaterial = new Material();
-		shadow.shadowTexture = Blank("shadow", 64, 64);
-		shadow.reflectionTexture = Blank("reflection", 64, 64);
-		shadow.swapTexturesOnWater = true;
+		ShadowSunAndMapTarget(plane.transform);
 	}
 }
