@@ -12,7 +12,8 @@ public class CityTests : SceneTest
 	static bool Shown(string name) { return Any(name).renderer.enabled; }
 	static Vector3 Plane() { return Find("AIRPLANE").transform.position; }
 
-	// What a crash does to the world (FlightControllerV2.explode): the plane goes, its shadow hides, an explosion comes.
+	// What a crash does to the world (FlightControllerV2.explode; FlightCrashTests crash in "Flight"): the plane goes, its
+	// shadow hides, an explosion comes.
 	static void Crash()
 	{
 		PlaneShadow.hide = true;
@@ -128,7 +129,7 @@ public class CityTests : SceneTest
 	}
 
 	[Fact]
-	public void FollowersKeepToThePlaneWithTheirOwnRotationsAndSomeGoWithIt()
+	public void FollowersKeepToThePlaneWithTheirOwnRotations()
 	{
 		Engine.Frames(60);
 		Vector3 plane = Plane();
@@ -144,11 +145,6 @@ public class CityTests : SceneTest
 		Assert.True(Vector3.Distance(new Vector3(0, 1000, -500), sun.transform.position - plane) < 0.001f);
 		Assert.True(sun.light.enabled);
 		Assert.Null(sun.GetComponent<PlaneLight>());
-		Crash();
-		Engine.Frames(2);
-		Assert.Null(Find("StallingAngleHelper"));
-		Assert.Null(Find("MapTarget"));
-		Assert.NotNull(Find("ForwardAngleHelper"));
 	}
 
 	[Fact]
@@ -171,9 +167,6 @@ public class CityTests : SceneTest
 		Find("AIRPLANE").transform.position = new Vector3(0, 699, 600);
 		Engine.Frames(2);
 		Assert.True(shadow.enabled);
-		Crash();
-		Engine.Frames(5);
-		Assert.False(shadow.enabled);
 	}
 
 	// The loopers wrap at the end of their lists: 4 buildings 3 a frame, 3 props 10 a frame, 2 cars and 3 routes one a step.
