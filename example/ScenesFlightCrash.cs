@@ -22,11 +22,10 @@ public static partial class Scenes
 		return explosion;
 	}
 
-	// The plane's crash prefabs (the general explosion, one for each side it can hit, the splash for water), the reach of
-	// its nose ray in flight, and its shadow, sun and map target.
+	// The plane's crash prefabs (the general explosion, one for each side it can hit, the splash for water) and its shadow,
+	// sun and map target.
 	static void Crashable(FlightControllerV2 fc)
 	{
-		fc.landing.frontCollisionDistance = 10;
 		fc.prefabs.explosion = ExplosionPrefab("Explosion");
 		fc.prefabs.explosianFront = ExplosionPrefab("ExplosionFront");
 		fc.prefabs.explosianBack = ExplosionPrefab("ExplosionBack");
