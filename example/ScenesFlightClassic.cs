@@ -1,6 +1,6 @@
 // The first flight model's scene: the AIRPLANE with FlightController, which draws its own controls (throttle, camera and map
 // buttons, status) and takes taps on its gear and flaps image "GUI/Gears"; "Main Camera" with CameraController; NearBounce's
-// crash screen on "GUI"; a map. The runway and the angle helpers are the "Flight" scene's builders.
+// crash screen on "GUI"; a map. The runway, the angle helpers, the explosion and the map are the "Flight" scene's builders.
 using UnityEngine;
 
 public static partial class Scenes
@@ -16,8 +16,8 @@ public static partial class Scenes
 		gears.AddComponent<GUITexture>().pixelInset = new Rect(0, 0, 160, 80);
 		gears.AddComponent<desktopGuiPositioning>().location = dguiLocations.Bottom_Right;
 		FlightController fc = ClassicAirplane(new Vector3(0, 1.55f, -2800));
-		fc.prefabs.explosion = ClassicExplosion();
-		ClassicMap(3000);
+		fc.prefabs.explosion = ExplosionPrefab("Explosion");
+		MapOverlay(new Vector3(-3000, 0, -3000), new Vector3(3000, 0, 3000), new Vector3(1500, 300, 2500));
 	}
 
 	// The AIRPLANE on layer 2 (its own rays skip it), its centre landed.planeHeight - 5 above the ground, with its force points
@@ -70,31 +70,5 @@ public static partial class Scenes
 		gf.paths.flapsOnGearOff = "Gears/" + images[3];
 		foreach (string image in images) Engine.AddResource("Gears/" + image, Blank(image, 160, 80));
 		return fc;
-	}
-
-	// The least explosion that the crash needs (issue 7 builds the real ones): a prefab with PlanePhysicsExplode.
-	static GameObject ClassicExplosion()
-	{
-		GameObject explosion = Engine.Prefab("Explosion");
-		explosion.AddComponent<PlanePhysicsExplode>();
-		return explosion;
-	}
-
-	// The least map that the map button needs (issue 8 builds the real one): the full-screen map image with MapController,
-	// its blip, and the four reference corners of a square of that size around the origin.
-	static MapController ClassicMap(float size)
-	{
-		GameObject map = Make("Map");
-		map.AddComponent<GUITexture>().texture = Blank("map", 4, 4);
-		MapController mc = map.AddComponent<MapController>();
-		GameObject blip = Make("MapBlip");
-		mc.blip = blip.AddComponent<GUITexture>();
-		mc.blip.texture = Blank("blip", 16, 16);
-		mc.blip.pixelInset = new Rect(0, 0, 16, 16);
-		mc.references.left = Make("MapLeft", null, new Vector3(-size, 0, 0)).transform;
-		mc.references.right = Make("MapRight", null, new Vector3(size, 0, 0)).transform;
-		mc.references.top = Make("MapTop", null, new Vector3(0, 0, size)).transform;
-		mc.references.bottom = Make("MapBottom", null, new Vector3(0, 0, -size)).transform;
-		return mc;
 	}
 }
