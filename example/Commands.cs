@@ -1,4 +1,4 @@
-// The example's commands, one a line: frames N, touch X Y, drag X Y, release, tilt X Y Z, gui, show NAME.
+// The example's commands, one a line: frames N, touch X Y, drag X Y, release, tilt X Y Z, gui, show NAME, playing NAME.
 using System;
 using System.Globalization;
 using System.Text;
@@ -44,8 +44,26 @@ public static class Commands
 			case "show":
 				if (w.Length < 2) break;
 				return Show(line.Trim().Substring(4).Trim());
+			case "playing":
+				if (w.Length < 2) break;
+				return Playing(line.Trim().Substring(7).Trim());
 		}
 		return "can't read: " + line + "\n";
+	}
+
+	// What an object's Animation, AudioSource and ParticleSystem play: the playing clip, the sound's clip, the particles.
+	public static string Playing(string name)
+	{
+		GameObject go = GameObject.Find(name) ?? Engine.SceneObjects().Find(o => o.name == name);
+		if (go == null) return name + ": not found\n";
+		StringBuilder s = new StringBuilder(name + ":");
+		Animation animation = go.GetComponent<Animation>();
+		if (animation != null) foreach (AnimationState state in animation) if (state.enabled) s.Append(" animation ").Append(state.name);
+		AudioSource audio = go.GetComponent<AudioSource>();
+		if (audio != null && audio.isPlaying) s.Append(" audio ").Append(audio.clip == null ? "(none)" : audio.clip.name);
+		ParticleSystem particles = go.GetComponent<ParticleSystem>();
+		if (particles != null) s.Append(particles.isPlaying ? " particles playing" : " particles stopped");
+		return s.Append('\n').ToString();
 	}
 
 	// What the screen showed in the last frame: OnGUI's drawing, then each enabled GUIText and GUITexture.

@@ -9,6 +9,7 @@ public static partial class Scenes
 	{
 		Runway(Vector3.zero, 6000);
 		Flyable(new Vector3(0, 1.55f, -2800));
+		FlightSights();
 	}
 
 	// What every flight scene holds: the camera rig, the "GUI" object (which receives "crash") and the AIRPLANE.
@@ -84,6 +85,7 @@ public static partial class Scenes
 		}
 		pause.uiSkin = Skin("PauseMenu", 1);
 		pause.black = Blank("black", 4, 4);
+		Controls(fc, ui);
 		return fc;
 	}
 

@@ -128,10 +128,12 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	// Clips by name; Play makes one the playing state.
-	public class Animation : Behaviour
+	// Clips by name; Play makes one the playing state. As in Unity, it enumerates its states.
+	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
 		List<AnimationState> states = new List<AnimationState>();
+
+		public System.Collections.IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }

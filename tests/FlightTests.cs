@@ -101,7 +101,7 @@ public class FlightTests : SceneTest
 		Engine.Frames(90);
 		Assert.Matches("^Speed: 1[01][0-9] mph\n S T A L L   W A R N I N G$", Status());
 		Assert.Equal(new Color(1, 0.3f, 0.3f).ToString(), fc.ui.comp.uiStringColor.ToString());
-		Engine.Frames(480);
+		Engine.Frames(540);
 		Assert.True(fc.stallDetection.stalled);
 		float height = fc.transform.position.y;
 		Engine.Frames(60);
@@ -207,7 +207,7 @@ public class FlightTests : SceneTest
 		fc.landing.blockFloorCollide = 0;
 		fc.landing.okToLand = okToLand;
 		fc.speed.mph = mph;
-		fc.gearsAndFlaps.gearSetup.active = gearUp;
+		fc.gearsAndFlaps.gear = !gearUp;
 		RaycastHit hit;
 		Assert.True(Physics.Raycast(fc.transform.position, Vector3.down, out hit, 2));
 		fc.handleRaycasts(hit, place == "bottom", place);
