@@ -30,18 +30,23 @@ public static partial class Scenes
 	}
 
 	// The Flight scene's sights: a lake beyond the runway's north end, 3 m below it, and a waypoint 200 m east of the
-	// runway's middle.
+	// runway's middle, which FlightUI's navigation points to.
 	static void FlightSights()
 	{
 		Lake(new Vector3(0, -3, 4000), 2000);
 		FlightUI ui = GameObject.Find("AIRPLANE").GetComponent<FlightUI>();
+		ui.navigation.enable = true;
 		ui.navigation.wayPoint = Make("Waypoint", null, new Vector3(200, 0, 0)).transform;
 		ui.navigation.wayPointLabel = "Waypoint";
+		ui.navigation.leftArrow = Blank("leftArrow", 64, 64);
+		ui.navigation.rightArrow = Blank("rightArrow", 64, 64);
+		ui.navigation.downArrow = Blank("downArrow", 64, 64);
 	}
 
-	// The plane's moving parts and its HUD's countdown and navigation. The flaps hinge down 30 degrees (their on
-	// rotation) from level (off); the gear's animation holds its three clips; the rudder turns about its y axis; "Body"
-	// is the angle raise's transform; the tires, under the centre, play the bumps and smoke at a bounce.
+	// The plane's moving parts and its HUD's countdown. The flaps hinge down 30 degrees (their on rotation) from level
+	// (off); the gear's animation holds its three clips; the rudder turns about its y axis; "Body" is the angle raise's
+	// transform; the tires, under the centre, play the bumps and smoke at a bounce. The countdown runs 5 minutes, then
+	// blows the plane up and makes a "Time Up".
 	static void Controls(FlightControllerV2 fc, FlightUI ui)
 	{
 		Transform t = fc.transform;
@@ -76,9 +81,5 @@ public static partial class Scenes
 		ui.countdown.timer = 300;
 		ui.countdown.blowUpPlaneWhenOnZero = true;
 		ui.countdown.createWhenOnZero = Engine.Prefab("Time Up");
-		ui.navigation.enable = true;
-		ui.navigation.leftArrow = Blank("leftArrow", 64, 64);
-		ui.navigation.rightArrow = Blank("rightArrow", 64, 64);
-		ui.navigation.downArrow = Blank("downArrow", 64, 64);
 	}
 }
