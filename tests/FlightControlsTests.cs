@@ -76,7 +76,7 @@ public class FlightControlsTests : SceneTest
 		Engine.Frames(120);
 		Tap(793, 604);
 		Assert.True(gear.IsPlaying("Wheels In"));
-		Flying(fc, 3, 2);
+		Flying(fc, 3, 2); // just over the runway, sinking
 		Engine.Frames(120);
 		Assert.Contains("Crashed! Because: landed with no wheels!  -  GameMode: Flying", log);
 	}
@@ -86,7 +86,7 @@ public class FlightControlsTests : SceneTest
 	{
 		FlightControllerV2 fc = Calibrated("Flight");
 		Transform left = GameObject.Find("FlapPivotL").transform, right = GameObject.Find("FlapPivotR").transform;
-		Assert.Equal(0.8f, fc.gearsAndFlaps.calculatedMultiplyer, 3);
+		Assert.Equal(0.8f, fc.gearsAndFlaps.calculatedMultiplyer, 3); // flaps all down and gear down: 10 % off each
 		Engine.Touch(80, 320);
 		Engine.Frames(60);
 		Assert.Equal(340, left.localEulerAngles.x, 0);
