@@ -57,8 +57,8 @@ public static partial class Scenes
 
 	// The crash screen on "GUI" (a tap after a crash loads level 4); on the runway 800 m ahead of the plane a parked van
 	// (kinematic until a hit hands it to physics), which a plane that lifts off as the README's flights do passes over, and
-	// the CarPhysics that pushes a hit car; near the runway's far end, beyond where those flights land, an obstacle 2 km
-	// high, which the plane climbing from a take-off meets at about 750 m.
+	// the CarPhysics that pushes a hit car; beyond the lake past the runway's far end, an obstacle 2 km high, which the plane
+	// climbing from a take-off meets.
 	static void CrashSite()
 	{
 		GameObject.Find("GUI").AddComponent<Land_3>();
@@ -73,7 +73,7 @@ public static partial class Scenes
 		driver.theCollider = van.collider;
 		Make("CarPhysics").AddComponent<CarPhysics>();
 
-		GameObject obstacle = Make("Obstacle", null, new Vector3(0, 1000, 2900));
+		GameObject obstacle = Make("Obstacle", null, new Vector3(0, 1000, 5150));
 		obstacle.AddComponent<BoxCollider>().size = new Vector3(1000, 2000, 50);
 	}
 }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The crash in the scene "Flight": the obstacle's near face at z 2875, the van on the runway at z -2000.
+// The crash in the scene "Flight": the obstacle's near face at z 5125, the van on the runway at z -2000.
 public class FlightCrashTests : SceneTest
 {
 	static GameObject Find(string name) { return GameObject.Find(name); }
@@ -23,7 +23,8 @@ public class FlightCrashTests : SceneTest
 	[Fact]
 	public void FlyingIntoTheObstacleBlowsThePlaneUpOnceThrowingItsPiecesOutAndTheWorldGoesOnWithoutIt()
 	{
-		FlightControllerV2 fc = Moving(new Vector3(0, 300, 2780), 60, GameMode.Flying);
+		FlightControllerV2 fc = Moving(new Vector3(0, 300, 5030), 60, GameMode.Flying);
+		fc.ui.vSliderPercentage = 60;
 		Vector3 velocity = Vector3.zero;
 		for (int i = 0; i < 120 && fc; i++)
 		{
@@ -34,7 +35,7 @@ public class FlightCrashTests : SceneTest
 		Transform explosion = Find("ExplosionFront(Clone)").transform;
 		Vector3 camera = Find("CameraParent").transform.position;
 		Assert.InRange(Vector3.Distance(explosion.position, camera), 0.1f, 2);
-		Assert.InRange(2875 - explosion.position.z, 0, 10);
+		Assert.InRange(5125 - explosion.position.z, 0, 10);
 		Assert.Null(Find("AIRPLANE"));
 		Engine.Frames(8);
 		Assert.Equal(0.6f, Time.timeScale);
