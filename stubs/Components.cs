@@ -66,7 +66,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public float[] layerCullDistances = new float[32];
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -286,7 +286,6 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return inFixedStep ? fixedDelta : frameDelta; } }
 		public static float fixedDeltaTime { get { return fixedDelta; } set { fixedDelta = value; } }
 		public static float timeScale { get { return scale; } set { scale = value; } }
@@ -296,13 +295,11 @@ namespace UnityEngine
 			frameDelta = real * scale;
 			time += frameDelta;
 			timeSinceLevelLoad += frameDelta;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
 			time = timeSinceLevelLoad = frameDelta = 0;
-			frameCount = 0;
 			fixedDelta = 0.02f;
 			scale = 1;
 		}
@@ -312,11 +309,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -343,8 +337,6 @@ namespace UnityEngine
 		{
 			down = up = false;
 			Touch t = new Touch();
-			t.tapCount = 1;
-			t.deltaTime = Engine.FrameTime;
 			t.position = finger;
 			t.deltaPosition = finger - lastFinger;
 			if (pressPending)
@@ -382,7 +374,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -430,7 +421,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static void Save() { }
 	}
 
 	public static class Resources

@@ -117,7 +117,6 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		internal Vector3 force, torque;
 
-		public void AddForce(Vector3 force, ForceMode mode) { AddForceAtPosition(force, transform.position, mode); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
@@ -186,7 +185,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		internal static void Step(float dt)
