@@ -38,40 +38,50 @@ public static partial class Scenes
 		return runway;
 	}
 
-	// The AIRPLANE (on layer 2, which its own ground rays skip), its force points, its angle helpers and its HUD. Its centre
-	// stands landed.planeHeight - 5 (1.55 m) above the ground. The force points: wings 3 m out, nose and tail 3 m ahead and
-	// behind, 1 m out; thrust and the nose forces at the nose; the drop forces at the centre. The small collider gives the
-	// inertia that those forces turn; the drag stands for the air's and the runway's resistance.
-	static FlightControllerV2 Airplane(Vector3 position)
+	// The AIRPLANE that both flight models fly, on layer 2 (which its own ground rays skip), its centre landed.planeHeight - 5
+	// (1.55 m) above the ground. The force points: wings 3 m out, nose and tail 3 m ahead and behind, 1 m out; thrust and
+	// the nose forces at the nose; the drop forces at the centre. The small collider gives the inertia that those forces
+	// turn; the drag stands for the air's and the runway's resistance.
+	static GameObject PlaneBody(Vector3 position)
 	{
 		GameObject plane = Make("AIRPLANE", null, position);
 		plane.layer = 2;
-		Transform t = plane.transform;
 		string[] names = { "forceWingLeft", "forceWingRight", "forceTailLeft", "forceTailRight", "forceNoseLeft", "forceNoseRight",
-			"forceNoseDown", "forceNoseUp", "forceThrust", "forceStraight", "forceDrop", "forceDrop2", "forceDrop3", "forceDrop4", "centerOfWheels" };
+			"forceNoseDown", "forceNoseUp", "forceThrust", "forceStraight", "forceDrop", "forceDrop2", "forceDrop3", "forceDrop4" };
 		Vector3[] places = { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(-1, 0, -3), new Vector3(1, 0, -3), new Vector3(-1, 0, 3),
-			new Vector3(1, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 1) };
-		for (int i = 0; i < names.Length; i++) Make(names[i], t, i < places.Length ? places[i] : Vector3.zero);
-
-		FlightControllerV2 fc = plane.AddComponent<FlightControllerV2>();
-		FlightUI ui = plane.AddComponent<FlightUI>();
-		PauseMenu pause = plane.AddComponent<PauseMenu>();
-		plane.AddComponent<AchievementTracker>();
+			new Vector3(1, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3) };
+		for (int i = 0; i < names.Length; i++) Make(names[i], plane.transform, i < places.Length ? places[i] : Vector3.zero);
 		Rigidbody body = plane.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		body.drag = 0.2f;
 		plane.AddComponent<AudioSource>();
 		plane.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+		return plane;
+	}
 
-		fc.steering.centerOfWheels = t.Find("centerOfWheels");
-		fc.landing.landingHelper = Helper<LandingAngleHelper>("LandingAngleHelper", t);
-		fc.stallDetection.steepAngleHelper = Helper<SteepAngleHelper>("SteepAngleHelper", t);
-		fc.stallDetection.diveHelper = Helper<StallingAngleHelper>("StallingAngleHelper", t);
-		fc.stallDetection.lowAngleHelper = Helper<StallingLowAngleHelper>("StallingLowAngleHelper", t);
-		Helper<ForwardAngleHelper>("ForwardAngleHelper", t);
-		fc.stallDetection.activated = true;
-		fc.prefabs.explosion = Engine.Prefab("Explosion");
-		fc.prefabs.splash = Engine.Prefab("Splash");
+	// The angle helpers that follow the plane, wired into its landing and its stall detection, which is on.
+	static void AngleHelpers(Transform plane, LandingV2 landing, StallDetectionV2 stallDetection)
+	{
+		landing.landingHelper = Helper<LandingAngleHelper>("LandingAngleHelper", plane);
+		stallDetection.steepAngleHelper = Helper<SteepAngleHelper>("SteepAngleHelper", plane);
+		stallDetection.diveHelper = Helper<StallingAngleHelper>("StallingAngleHelper", plane);
+		stallDetection.lowAngleHelper = Helper<StallingLowAngleHelper>("StallingLowAngleHelper", plane);
+		Helper<ForwardAngleHelper>("ForwardAngleHelper", plane);
+		stallDetection.activated = true;
+	}
+
+	// The AIRPLANE of the newer model: FlightControllerV2, its HUD FlightUI, the pause menu, the flight miles, the angle
+	// helpers and the centre of its wheels.
+	static FlightControllerV2 Airplane(Vector3 position)
+	{
+		GameObject plane = PlaneBody(position);
+		Transform t = plane.transform;
+		FlightControllerV2 fc = plane.AddComponent<FlightControllerV2>();
+		FlightUI ui = plane.AddComponent<FlightUI>();
+		PauseMenu pause = plane.AddComponent<PauseMenu>();
+		plane.AddComponent<AchievementTracker>();
+		fc.steering.centerOfWheels = Make("centerOfWheels", t, Vector3.zero).transform;
+		AngleHelpers(t, fc.landing, fc.stallDetection);
 
 		fc.ui.calibrationSkin = Skin("Calibration", 2);
 		ui.uiSkin = Skin("FlightUI", 2);

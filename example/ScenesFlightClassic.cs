@@ -20,34 +20,14 @@ public static partial class Scenes
 		MapOverlay(new Vector3(-3000, 0, -3000), new Vector3(3000, 0, 3000), new Vector3(1500, 300, 2500));
 	}
 
-	// The AIRPLANE on layer 2 (its own rays skip it), its centre landed.planeHeight - 5 above the ground, with its force points
-	// as "Flight"'s plane has them (wings 3 m out, nose and tail 3 m ahead and behind, thrust at the nose, drops at the centre),
-	// the helpers, the flap pivots and the gear's animation, and the four gear and flaps images under their Resources paths.
+	// The AIRPLANE as "Flight"'s plane is built, with FlightController, the angle helpers, the flap pivots and the gear's
+	// animation, and the four gear and flaps images under their Resources paths.
 	static FlightController ClassicAirplane(Vector3 position)
 	{
-		GameObject plane = Make("AIRPLANE", null, position);
-		plane.layer = 2;
+		GameObject plane = PlaneBody(position);
 		Transform t = plane.transform;
-		string[] names = { "forceWingLeft", "forceWingRight", "forceTailLeft", "forceTailRight", "forceNoseLeft", "forceNoseRight",
-			"forceNoseDown", "forceNoseUp", "forceThrust", "forceStraight", "forceDrop", "forceDrop2", "forceDrop3", "forceDrop4" };
-		Vector3[] places = { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(-1, 0, -3), new Vector3(1, 0, -3), new Vector3(-1, 0, 3),
-			new Vector3(1, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3), new Vector3(0, 0, 3) };
-		for (int i = 0; i < names.Length; i++) Make(names[i], t, i < places.Length ? places[i] : Vector3.zero);
-
 		FlightController fc = plane.AddComponent<FlightController>();
-		Rigidbody body = plane.AddComponent<Rigidbody>();
-		body.useGravity = false;
-		body.drag = 0.2f;
-		plane.AddComponent<AudioSource>();
-		plane.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
-
-		fc.landing.landingHelper = Helper<LandingAngleHelper>("LandingAngleHelper", t);
-		fc.stallDetection.steepAngleHelper = Helper<SteepAngleHelper>("SteepAngleHelper", t);
-		fc.stallDetection.diveHelper = Helper<StallingAngleHelper>("StallingAngleHelper", t);
-		fc.stallDetection.lowAngleHelper = Helper<StallingLowAngleHelper>("StallingLowAngleHelper", t);
-		Helper<ForwardAngleHelper>("ForwardAngleHelper", t);
-		fc.stallDetection.activated = true;
-		fc.prefabs.splash = Engine.Prefab("Splash");
+		AngleHelpers(t, fc.landing, fc.stallDetection);
 		fc.ui.calibrationSkin = Skin("Calibration", 0);
 		fc.ui.statusBox = Blank("statusBox", 239, 62);
 		fc.ui.uiBackground = Blank("uiBackground", 4, 4);
