@@ -172,7 +172,7 @@ namespace UnityEngine
 		{
 			a %= 360;
 			if (a < 0) a += 360;
-			return a >= 359.9999f ? 0 : a;
+			return a >= 359.9999f || a == 0 ? 0 : a;
 		}
 
 		internal static Quaternion Normalize(Quaternion q)
