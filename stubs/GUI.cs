@@ -8,6 +8,15 @@ namespace UnityEngine
 {
 	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
+	// The event that OnGUI answers: here OnGUI runs once a frame, a pass that both takes the input and draws, the repaint.
+	public enum EventType { Repaint = 7 }
+
+	public class Event
+	{
+		public static readonly Event current = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	public class GUIStyle
 	{
 		public string name = "";

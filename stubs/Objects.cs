@@ -318,7 +318,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		// As Unity's, by index over the children as they are now: a child that leaves shifts those after it.
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

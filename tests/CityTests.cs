@@ -54,6 +54,21 @@ public class CityTests : SceneTest
 	}
 
 	[Fact]
+	public void WithCameraLayersButNoCameraOnTheMainCameraTheLooperTakesOver()
+	{
+		BuildingOptimizationController boc = Find("Buildings").GetComponent<BuildingOptimizationController>();
+		boc.useCameraLayers = true;
+		boc.enabled = false;
+		Object.Destroy(Camera.main);
+		Engine.Frame();
+		boc.enabled = true;
+		Engine.Frame();
+		Assert.True(Active("Building Near"));
+		Engine.Frames(600);
+		Assert.True(Active("Building Far"));
+	}
+
+	[Fact]
 	public void CarsWithinTheThresholdAreDrawnAndSolidOneAPhysicsStep()
 	{
 		Engine.Frames(2);
@@ -113,6 +128,10 @@ public class CityTests : SceneTest
 		Assert.False(Shown("Prop Far"));
 		Engine.Frames(600);
 		Assert.True(Shown("Prop Far"));
+		SmallPropOptimizationController.SetDistance(500);
+		Engine.Frames(3);
+		Assert.False(Shown("Prop Near"));
+		Assert.Equal(4450, Find("Buildings").GetComponent<BuildingOptimizationController>().distanceThreshold);
 	}
 
 	[Fact]

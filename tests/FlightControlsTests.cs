@@ -82,6 +82,21 @@ public class FlightControlsTests : SceneTest
 	}
 
 	[Fact]
+	public void WithoutAGearAnimationTheGearStillRetractsInFlight()
+	{
+		FlightControllerV2 fc = Calibrated("Flight");
+		fc.gearsAndFlaps.gearSetup.animation = null;
+		Engine.Frames(40);
+		Flying(fc, 60, 0);
+		Engine.Release();
+		Tap(793, 604);
+		Engine.Frames(2);
+		Assert.Contains("Toggled Landing Gear!", log);
+		Assert.False(fc.gearsAndFlaps.gear);
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void TheFlapsSliderTurnsBothFlapPivotsToItsSettingUntilAlignedAndFlapsDownLowerTheSpeedMultiplier()
 	{
 		FlightControllerV2 fc = Calibrated("Flight");

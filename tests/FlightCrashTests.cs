@@ -40,6 +40,7 @@ public class FlightCrashTests : SceneTest
 		Engine.Frames(8);
 		Assert.Equal(0.6f, Time.timeScale);
 		Assert.Contains("Using Plane's Original Velocity For Explosian!", log);
+		Assert.All(new[] { "Left Wing", "Right Wing", "Nose", "Tail" }, n => Assert.Null(Find(n).transform.parent));
 		Vector3[] push = new[] { "Left Wing", "Right Wing", "Nose", "Tail" }.Select(n => Find(n).rigidbody.velocity - velocity).ToArray();
 		Assert.True(push[0].x < -1 && push[1].x > 1 && push[2].z - push[3].z > 2, string.Join(" ", push));
 		Assert.All(push, p => Assert.InRange(p.y, 5, 20));

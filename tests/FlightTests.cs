@@ -74,6 +74,20 @@ public class FlightTests : SceneTest
 	}
 
 	[Fact]
+	public void WithoutAPauseMenuTheHudAndTheThrottleStillDraw()
+	{
+		Scenes.Load("Flight");
+		Object.Destroy(Plane().GetComponent<PauseMenu>());
+		PauseMenu.comp = null;
+		Tap(477, 250);
+		Engine.Touch(480, 320);
+		Engine.Frames(60);
+		Assert.NotNull(Drawn("Texture", 187));
+		Assert.NotNull(Drawn("VerticalSlider", 848));
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void HeldThrottleRollsThePlaneToTakeOffSpeedAndNoseUpItClimbsAway()
 	{
 		FlightControllerV2 fc = Calibrated();

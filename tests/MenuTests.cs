@@ -105,6 +105,14 @@ public class MenuTests : SceneTest
 		Assert.InRange(inset.width - 160, -10, 10);
 		Assert.NotEqual(160, inset.width);
 		Assert.Equal(inset.width - 160, inset.height - 64, 3);
+		// A paused frame (time scale 0) holds both where they are.
+		Time.timeScale = 0;
+		Engine.Frame();
+		Assert.Equal(inset, button.pixelInset);
+		Assert.Equal(5, (title.pixelOffset - new Vector2(400, 500)).magnitude, 3);
+		Time.timeScale = 1;
+		Engine.Frame();
+		Assert.InRange(button.pixelInset.width - 160, -10, 10);
 	}
 
 	[Fact]

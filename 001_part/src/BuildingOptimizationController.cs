@@ -83,7 +83,7 @@ public class BuildingOptimizationController
 
 	public virtual  void Update()
 	{
-		if (!useCameraLayers)
+		if (!useCameraLayers || (cam != null && buildings != null))
 		{
 			if (useLooperMethod)
 			{

@@ -246,9 +246,9 @@ public class FlightController : MonoBehaviour {
 						clampSpeed = (ui.vSliderValue * gravity.originalMultiplyer + (ui.vSliderValue / 1500 * gravity.originalMultiplyer * gravity.divePercentage)) * relationalPitch2;
 						speed.uiCurrent = Mathf.MoveTowards(speed.uiCurrent, targetSpeed, (125 * Time.deltaTime * gravity.originalMultiplyer * gravity.altDiveValue * (1f/1500) * ui.vSliderValue));
 					}
-					if(Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) < 0.8f) {
-						speed.uiCurrent = Mathf.MoveTowards(speed.uiCurrent, gravity.verticalDropSpeed * speed.multiplyer, 125 * Time.deltaTime);
-					}
+				}
+				if(Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) >= 0.8f) {
+					speed.uiCurrent = Mathf.MoveTowards(speed.uiCurrent, gravity.verticalDropSpeed * speed.multiplyer, 125 * Time.deltaTime);
 				}
 			}
 			else if(gameMode == GameMode.Flying) {
@@ -333,7 +333,7 @@ public class FlightController : MonoBehaviour {
 		if(gearsAndFlaps.gearSetup.active) { if(gearsAndFlaps.gearSetup.animation != null && gearsAndFlaps.gear == true) {
 			gearsAndFlaps.gearSetup.animation[gearsAndFlaps.gearSetup.wheelsOut].speed = 0.35f;
 			gearsAndFlaps.gearSetup.animation.Play(gearsAndFlaps.gearSetup.wheelsOut);
-		} else if (gearsAndFlaps.gearSetup.active && gearsAndFlaps.gear == false){
+		} else if (gearsAndFlaps.gearSetup.animation != null && gearsAndFlaps.gear == false){
 			gearsAndFlaps.gearSetup.animation[gearsAndFlaps.gearSetup.wheelsIn].speed = 0.35f;
 			gearsAndFlaps.gearSetup.animation.Play(gearsAndFlaps.gearSetup.wheelsIn);
 		} }
@@ -599,15 +599,17 @@ public class FlightController : MonoBehaviour {
 			
 			if(Input.touchCount == 1 || Input.GetMouseButtonDown(0)) { if(ui.changingCamera == 0) { ui.touchTimer = ui.showUIForXsecs; } }
 			
-			if(ui.touchTimer > 0 && ui.alpha < 1) { ui.alpha = ui.alpha + Time.deltaTime / 1; }
-			if(ui.touchTimer > 0 && ui.alpha >= 1) { ui.touchTimer = ui.touchTimer - Time.deltaTime; }
-			if(ui.touchTimer <= 0 && ui.alpha > 0) { ui.alpha = ui.alpha - Time.deltaTime / 1; }
+			if(Event.current.type == EventType.Repaint) {
+				if(ui.touchTimer > 0 && ui.alpha < 1) { ui.alpha = ui.alpha + Time.deltaTime / 1; }
+				if(ui.touchTimer > 0 && ui.alpha >= 1) { ui.touchTimer = ui.touchTimer - Time.deltaTime; }
+				if(ui.touchTimer <= 0 && ui.alpha > 0) { ui.alpha = ui.alpha - Time.deltaTime / 1; }
 			
-			if(ui.buttonBlock > 0) { ui.buttonBlock = ui.buttonBlock - Time.deltaTime;  }
-			else { ui.buttonBlock = 0; }
+				if(ui.buttonBlock > 0) { ui.buttonBlock = ui.buttonBlock - Time.deltaTime;  }
+				else { ui.buttonBlock = 0; }
 			
-			if(ui.camStatus > 0) { ui.camStatus = ui.camStatus - Time.deltaTime; }
-			else { ui.camStatus = 0; }
+				if(ui.camStatus > 0) { ui.camStatus = ui.camStatus - Time.deltaTime; }
+				else { ui.camStatus = 0; }
+			}
 			
 			if(ui.alpha >= 0.01f && ui.showMap == false) {
 				

@@ -671,7 +671,7 @@ using UnityEngine;
 					
 					gearsAndFlaps.gearSetup.currentAnimation = gearsAndFlaps.gearSetup.wheelsOut;
 					
-				} else if (gearsAndFlaps.gearSetup.active && gearsAndFlaps.gear == false) { 
+				} else if (gearsAndFlaps.gearSetup.animation != null && gearsAndFlaps.gear == false) { 
 					
 					gearsAndFlaps.gearSetup.animation.Play(gearsAndFlaps.gearSetup.wheelsIn);
 					
@@ -904,8 +904,6 @@ using UnityEngine;
 					}
 					
 					speed.idle = false;
-					
-					if (stallDetection.activated) DetectStalling(false);
 					
 				} else if (speed.mph < speed.takeOffSpeed && speed.current > 0) {
 					
@@ -1265,15 +1263,17 @@ using UnityEngine;
 				
 			}
 			
-			if (ui.touchTimer > 0 && ui.alpha < 1) ui.alpha = ui.alpha + Time.deltaTime / 1;
+			if (Event.current.type == EventType.Repaint) {
+				if (ui.touchTimer > 0 && ui.alpha < 1) ui.alpha = ui.alpha + Time.deltaTime / 1;
 			
-			if (ui.touchTimer > 0 && ui.alpha >= 1) ui.touchTimer = ui.touchTimer - Time.deltaTime;
+				if (ui.touchTimer > 0 && ui.alpha >= 1) ui.touchTimer = ui.touchTimer - Time.deltaTime;
 			
-			if (ui.touchTimer <= 0 && ui.alpha > 0) ui.alpha = ui.alpha - Time.deltaTime / 1;
+				if (ui.touchTimer <= 0 && ui.alpha > 0) ui.alpha = ui.alpha - Time.deltaTime / 1;
 			
-			if (ui.buttonBlock > 0) ui.buttonBlock = ui.buttonBlock - Time.deltaTime; else ui.buttonBlock = 0;
+				if (ui.buttonBlock > 0) ui.buttonBlock = ui.buttonBlock - Time.deltaTime; else ui.buttonBlock = 0;
 		
-			if (ui.camStatus > 0) ui.camStatus = ui.camStatus - Time.deltaTime; else ui.camStatus = 0;
+				if (ui.camStatus > 0) ui.camStatus = ui.camStatus - Time.deltaTime; else ui.camStatus = 0;
+			}
 			
 			Rect tmp2 = new Rect();
 			tmp2.width = 64;
@@ -1281,7 +1281,7 @@ using UnityEngine;
 			tmp2.height = 400;
 			tmp2.y = (320 - (tmp2.height / 2 ));
 			
-			if (ui.alpha >= 0.01f && !(ui.showMap) && !(PauseMenu.comp.showUI == true)) {
+			if (ui.alpha >= 0.01f && !(ui.showMap) && !(PauseMenu.comp != null && PauseMenu.comp.showUI == true)) {
 			
 				GUI.skin = ui.customSkin;
 				

@@ -276,7 +276,7 @@ public class FlightUI : UnityEngine.MonoBehaviour
         }
         SetupGUIMatrix();
         UnityEngine.GUI.skin = uiSkin;
-        if ((map.rollover > 0 && UnityEngine.Time.timeScale == 0) || PauseMenu.comp.showUI)
+        if ((map.rollover > 0 && UnityEngine.Time.timeScale == 0) || (PauseMenu.comp != null && PauseMenu.comp.showUI))
         {
             uiOpacity = 0;
         }

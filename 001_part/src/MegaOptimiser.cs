@@ -21,7 +21,10 @@ public class MegaOptimiser
 	{
 		mega = (MegaModifyObject)gameObject.GetComponent(typeof(MegaModifyObject));
 		mega.enabled = false;
-		plane = GameObject.Find("AIRPLANE").transform;
+		if (GameObject.Find("AIRPLANE") != null)
+		{
+			plane = GameObject.Find("AIRPLANE").transform;
+		}
 	}
 
 	public virtual  void Update()

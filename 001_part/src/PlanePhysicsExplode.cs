@@ -2,6 +2,7 @@ using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 [Serializable]
 public class PlanePhysicsExplode
 	:
@@ -68,7 +69,7 @@ public class PlanePhysicsExplode
 
 	public virtual  void Explode()
 	{
-		IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
+		IEnumerator enumerator = RuntimeServices.GetEnumerator(transform.Cast<Transform>().ToArray());
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;

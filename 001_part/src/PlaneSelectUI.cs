@@ -87,6 +87,9 @@ public class PlaneSelectUI : MonoBehaviour {
 		titleRectShadow = titleRect;
 		titleRectShadow.x += 1;
 		titleRectShadow.y += 1;
+		infoRectShadow = infoRect;
+		infoRectShadow.x += 1;
+		infoRectShadow.y += 1;
 		
 		//set select button rect
 		if (selectButton != null) {
@@ -209,7 +212,7 @@ public class PlaneSelectUI : MonoBehaviour {
 			if (doShadows == true) {
 				GUI.color = Color.black;
 				GUI.Label (titleRectShadow, info.name);
-				GUI.Label(infoRect, infoString);
+				GUI.Label(infoRectShadow, infoString, skin.customStyles[0]);
 			}
 			
 			GUI.color = Color.white;

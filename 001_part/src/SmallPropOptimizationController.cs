@@ -19,16 +19,20 @@ public class SmallPropOptimizationController
 
 	public int looper;
 
+	[NonSerialized]
+	public static SmallPropOptimizationController spoc;
+
 	public static  void SetDistance(float newDistance)
 	{
-		if (BuildingOptimizationController.boc != null)
+		if (spoc != null)
 		{
-			BuildingOptimizationController.boc.distanceThreshold = newDistance;
+			spoc.distanceThreshold = newDistance;
 		}
 	}
 
 	public virtual  void Start()
 	{
+		spoc = this;
 		if (GameObject.Find("Main Camera") != null)
 		{
 			cam = GameObject.Find("Main Camera").transform;

@@ -14,7 +14,7 @@ public class bouncingButton : UnityEngine.MonoBehaviour
         {
             return;
         }
-        sinScale += ((5 * (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale)));
+        sinScale += UnityEngine.Time.timeScale > 0 ? 5 * (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale) : 0;
         if (sinScale > 360)
         {
             sinScale = 1;

@@ -19,7 +19,7 @@ public class bouncingText : UnityEngine.MonoBehaviour
         }
         if (sinScale < 360)
         {
-            sinScale += ((10 * (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale)));
+            sinScale += UnityEngine.Time.timeScale > 0 ? 10 * (UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale) : 0;
         }
         else
         {
