@@ -50,8 +50,23 @@ public class FlightClassicTests : SceneTest
 		Engine.Frames(60);
 		Assert.InRange(Mathf.DeltaAngle(0, fc.transform.eulerAngles.x), -3, 3);
 		Engine.Tilt(Rest);
-		Engine.Frames(60);
+		Engine.Frames(240);
 		Assert.InRange(fc.transform.eulerAngles.x, 10, 60);
+	}
+
+	// The wings' friction, which scales the elevators' and ailerons' forces, is 0.1 plus the sine of the angle of incidence.
+	[Fact]
+	public void WingFrictionFollowsTheSineOfTheAngleOfIncidence()
+	{
+		FlightController fc = InTheAir(Calibrated(), 300, 0);
+		foreach (float angle in new[] { 0f, 5, 10, 20, 40 })
+		{
+			fc.transform.rotation = Quaternion.Euler(-angle, 0, 0);
+			fc.rigidbody.velocity = new Vector3(0, 0, 60);
+			Engine.Frames(2);
+			float friction = (float)typeof(FlightController).GetField("wingFriction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fc);
+			Assert.Equal(0.1f + Mathf.Sin(angle * Mathf.Deg2Rad), friction, 0.02f);
+		}
 	}
 
 	[Fact]
@@ -64,7 +79,7 @@ public class FlightClassicTests : SceneTest
 		Assert.Matches("^Altitude: 4827 \\| Speed: 12[5-9] mph$", Text());
 		Assert.Equal(GameMode.Landed, fc.gameMode);
 		Engine.Tilt(NoseUp);
-		Engine.Frames(60);
+		Engine.Frames(180);
 		Engine.Tilt(Rest);
 		Engine.Frames(240);
 		Assert.Equal(GameMode.Flying, fc.gameMode);

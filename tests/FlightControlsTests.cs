@@ -112,6 +112,8 @@ public class FlightControlsTests : SceneTest
 		Assert.InRange(Quaternion.Angle(left.localRotation, Quaternion.Euler(-15, 0, 0)), 0, 0.4f);
 		Assert.InRange(Quaternion.Angle(right.localRotation, Quaternion.Euler(-15, 0, 0)), 0, 0.4f);
 		Assert.Equal(0.85f, fc.gearsAndFlaps.calculatedMultiplyer, 3);
+		Flying(fc, 300, 0); // level: the flight's speed multiplier is the flaps' and gear's
+		Assert.Equal(0.85f, fc.speed.multiplier, 2);
 	}
 
 	[Fact]

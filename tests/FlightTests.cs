@@ -99,11 +99,27 @@ public class FlightTests : SceneTest
 		Assert.InRange(fc.speed.mph, fc.speed.takeOffSpeed, 150);
 		Assert.Equal(1.55f, fc.transform.position.y, 1);
 		Engine.Tilt(NoseUp);
-		Engine.Frames(300);
+		Engine.Frames(600);
 		Assert.Equal(GameMode.Flying, fc.gameMode);
 		Assert.InRange(fc.transform.position.y, 5, 100);
 		Assert.InRange(fc.transform.eulerAngles.x, 300, 350);
 		Assert.Matches("^Speed: 1[3-6][0-9] mph\nAltitude: 4[89][0-9][0-9] feet$", Status());
+	}
+
+	// The wings' friction, which scales the elevators' and ailerons' forces, is 0.1 plus the sine of the angle of incidence.
+	[Fact]
+	public void WingFrictionFollowsTheSineOfTheAngleOfIncidence()
+	{
+		FlightControllerV2 fc = Flying(500, 0, 0.6f);
+		Engine.Frames(30);
+		foreach (float angle in new[] { 0f, 5, 10, 20, 40 })
+		{
+			fc.transform.rotation = Quaternion.Euler(-angle, 0, 0);
+			fc.rigidbody.velocity = new Vector3(0, 0, 54);
+			Engine.Frames(2);
+			float friction = (float)typeof(FlightControllerV2).GetField("wingFriction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fc);
+			Assert.Equal(0.1f + Mathf.Sin(angle * Mathf.Deg2Rad), friction, 0.02f);
+		}
 	}
 
 	[Fact]
@@ -115,7 +131,7 @@ public class FlightTests : SceneTest
 		Engine.Frames(90);
 		Assert.Matches("^Speed: 1[01][0-9] mph\n S T A L L   W A R N I N G$", Status());
 		Assert.Equal(new Color(1, 0.3f, 0.3f).ToString(), fc.ui.comp.uiStringColor.ToString());
-		Engine.Frames(540);
+		Engine.Frames(1800); // flaps and gear down take 20 % off the multiplier, and so off the engine speed that stalls
 		Assert.True(fc.stallDetection.stalled);
 		float height = fc.transform.position.y;
 		Engine.Frames(60);
@@ -137,10 +153,10 @@ public class FlightTests : SceneTest
 		Assert.Contains("switch gameMode to landed!", log);
 		Assert.Equal(GameMode.Landed, fc.gameMode);
 		Engine.Drag(880, 100);
-		Engine.Frames(2400);
+		Engine.Frames(3000);
 		Assert.Equal("Speed: 0 mph\nAltitude: 4827 feet", Status());
 		Assert.Equal(Vector3.zero, fc.rigidbody.velocity);
-		Assert.Equal(1.55f, fc.transform.position.y, 1);
+		Assert.Equal(1.55f, fc.transform.position.y, 0.01f);
 		Assert.DoesNotContain(log, l => l.StartsWith("Crashed!"));
 	}
 

@@ -393,7 +393,7 @@ public class FlightController : MonoBehaviour {
 				}
 			
 			angleOfIncidence = Vector3.Angle(thisTransform.forward, thisRigidbody.velocity);
-			wingFriction = 0.1f + Mathf.Abs(Mathf.Sin(angleOfIncidence));
+			wingFriction = 0.1f + Mathf.Abs(Mathf.Sin(angleOfIncidence * Mathf.Deg2Rad));
 			
 			accelX = calPitch;
 			if(Mathf.Abs(accelX) <= 0) { accelX = 0.0001f; } //precaution
@@ -434,7 +434,7 @@ public class FlightController : MonoBehaviour {
 				thisRigidbody.AddForceAtPosition(transform.forward * speed.current, forceThrust.position);
 				
 				angleOfIncidence = Vector3.Angle(thisTransform.forward, thisRigidbody.velocity);
-				wingFriction = 0.1f + Mathf.Abs(Mathf.Sin(angleOfIncidence));
+				wingFriction = 0.1f + Mathf.Abs(Mathf.Sin(angleOfIncidence * Mathf.Deg2Rad));
 				accelX = calPitch;
 				
 				if(Mathf.Abs(accelX) <= 0) { accelX = 0.0001f; } //precaution

@@ -799,7 +799,7 @@ using UnityEngine;
 					
 					angleOfIncidence = Vector3.Angle(thisTransform.forward, thisRigidbody.velocity);
 				
-					wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence)));
+					wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence * Mathf.Deg2Rad)));
 					
 					accelX = calPitch;
 					
@@ -861,7 +861,7 @@ using UnityEngine;
 					
 					angleOfIncidence = Vector3.Angle(thisTransform.forward, thisRigidbody.velocity);
 					
-					wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence)));
+					wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence * Mathf.Deg2Rad)));
 					
 					accelX = calPitch;
 					
@@ -1574,7 +1574,7 @@ using UnityEngine;
         newAcceleration = gravity.originalAcceleration;
 		offsetMultiplier = gravity.realOriginalMultiplyer - 1;
 		
-		gravity.originalMultiplyer = 1 + offsetMultiplier / ui.vSliderValue * ui.vSliderValue;
+		gravity.originalMultiplyer = 1 + offsetMultiplier - flapOffset - gearOffset;
 		
 		if (gravity.applyGravityTweaks == true) {
 		
@@ -1741,7 +1741,7 @@ using UnityEngine;
 		
 		angleOfIncidence = Vector3.Angle(thisTransform.forward, thisRigidbody.velocity);
 		
-		wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence)));
+		wingFriction = 0.1f + Mathf.Abs((Mathf.Sin(angleOfIncidence * Mathf.Deg2Rad)));
 		
 		accelX = calPitch;
 		
