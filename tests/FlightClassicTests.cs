@@ -58,15 +58,7 @@ public class FlightClassicTests : SceneTest
 	[Fact]
 	public void WingFrictionFollowsTheSineOfTheAngleOfIncidence()
 	{
-		FlightController fc = InTheAir(Calibrated(), 300, 0);
-		foreach (float angle in new[] { 0f, 5, 10, 20, 40 })
-		{
-			fc.transform.rotation = Quaternion.Euler(-angle, 0, 0);
-			fc.rigidbody.velocity = new Vector3(0, 0, 60);
-			Engine.Frames(2);
-			float friction = (float)typeof(FlightController).GetField("wingFriction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fc);
-			Assert.Equal(0.1f + Mathf.Sin(angle * Mathf.Deg2Rad), friction, 0.02f);
-		}
+		AssertWingFrictionFollowsTheSine(InTheAir(Calibrated(), 300, 0), 60);
 	}
 
 	[Fact]

@@ -112,14 +112,7 @@ public class FlightTests : SceneTest
 	{
 		FlightControllerV2 fc = Flying(500, 0, 0.6f);
 		Engine.Frames(30);
-		foreach (float angle in new[] { 0f, 5, 10, 20, 40 })
-		{
-			fc.transform.rotation = Quaternion.Euler(-angle, 0, 0);
-			fc.rigidbody.velocity = new Vector3(0, 0, 54);
-			Engine.Frames(2);
-			float friction = (float)typeof(FlightControllerV2).GetField("wingFriction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fc);
-			Assert.Equal(0.1f + Mathf.Sin(angle * Mathf.Deg2Rad), friction, 0.02f);
-		}
+		AssertWingFrictionFollowsTheSine(fc, 54);
 	}
 
 	[Fact]
