@@ -24,13 +24,10 @@ public class MapController : MonoBehaviour
 	{
 		if (guiTexture != null) {
 			var pixelInset = guiTexture.pixelInset;
-			float _;
-			pixelInset.width = _=Screen.width;
+			pixelInset.width = Screen.width;
 			guiTexture.pixelInset=pixelInset;
-			var intermediate2 = Screen.height;
 			var pixelInset2 = guiTexture.pixelInset;
-			float _2;
-			pixelInset2.height = _2=intermediate2;
+			pixelInset2.height = Screen.height;
 			guiTexture.pixelInset=pixelInset2;
 		}
 	}
@@ -64,15 +61,11 @@ public class MapController : MonoBehaviour
 					if (waypoint.target != null) waypoint.blipTex.enabled = false;
 				}
 				if (theFlightController != null && theFlightController.ui.showMap || theFlightControllerV2 != null && theFlightControllerV2.ui.showMap) {
-					var intermediate3 = 0.5f;
 					var color = guiTexture.color;
-					float _3;
-					color.a = _3=intermediate3;
+					color.a = 0.5f;
 					guiTexture.color=color;
-					var intermediate4 = 1.0f;
 					var color2 = blip.color;
-					float _4;
-					color2.a = _4=intermediate4;
+					color2.a = 1.0f;
 					blip.color=color2;
 					showMap = true;
 					guiTexture.enabled = true;
@@ -80,33 +73,23 @@ public class MapController : MonoBehaviour
 					map.blip.x = guiTexture.pixelInset.width * 1.0f / (map.xDistance - blip.pixelInset.width * 2) * (target.position.x - map.left);
 					map.blip.y = guiTexture.pixelInset.height * 1.0f / (map.yDistance - blip.pixelInset.height * 2) * (target.position.z - map.bottom);
 					var pixelInset3 = blip.pixelInset;
-					var intermediate5 = Mathf.Clamp (guiTexture.pixelInset.x + map.blip.x, guiTexture.pixelInset.x, guiTexture.pixelInset.x + guiTexture.pixelInset.width - blip.pixelInset.width);
-					float _5;
-					pixelInset3.x = _5=intermediate5;
+					pixelInset3.x = Mathf.Clamp (guiTexture.pixelInset.x + map.blip.x, guiTexture.pixelInset.x, guiTexture.pixelInset.x + guiTexture.pixelInset.width - blip.pixelInset.width);
 					blip.pixelInset=pixelInset3;
 					var pixelInset4 = blip.pixelInset;
-					var intermediate6 = Mathf.Clamp (guiTexture.pixelInset.y + map.blip.y, guiTexture.pixelInset.y, guiTexture.pixelInset.y + guiTexture.pixelInset.height - blip.pixelInset.height);
-					float _6;
-					pixelInset4.y = _6=intermediate6;
+					pixelInset4.y = Mathf.Clamp (guiTexture.pixelInset.y + map.blip.y, guiTexture.pixelInset.y, guiTexture.pixelInset.y + guiTexture.pixelInset.height - blip.pixelInset.height);
 					blip.pixelInset=pixelInset4;
 					if (waypoint.target != null) {
-						var intermediate7 = 1.0f;
 						var color3 = waypoint.blipTex.color;
-						float _7;
-						color3.a = _7=intermediate7;
+						color3.a = 1.0f;
 						waypoint.blipTex.color=color3;
 						waypoint.blipTex.enabled = true;
 						waypoint.blip.x = guiTexture.pixelInset.width * 1.0f / (map.xDistance - waypoint.blipTex.pixelInset.width * 2) * (waypoint.target.position.x - map.left);
 						waypoint.blip.y = guiTexture.pixelInset.height * 1.0f / (map.yDistance - waypoint.blipTex.pixelInset.height * 2) * (waypoint.target.position.z - map.bottom);
 						var pixelInset5 = waypoint.blipTex.pixelInset;
-						var intermediate8 = Mathf.Clamp (guiTexture.pixelInset.x + waypoint.blip.x, guiTexture.pixelInset.x, guiTexture.pixelInset.x + guiTexture.pixelInset.width - waypoint.blipTex.pixelInset.width);
-						float _8;
-						pixelInset5.x = _8=intermediate8;
+						pixelInset5.x = Mathf.Clamp (guiTexture.pixelInset.x + waypoint.blip.x, guiTexture.pixelInset.x, guiTexture.pixelInset.x + guiTexture.pixelInset.width - waypoint.blipTex.pixelInset.width);
 						waypoint.blipTex.pixelInset=pixelInset5;
 						var pixelInset6 = waypoint.blipTex.pixelInset;
-						var intermediate9 = Mathf.Clamp (guiTexture.pixelInset.y + waypoint.blip.y, guiTexture.pixelInset.y, guiTexture.pixelInset.y + guiTexture.pixelInset.height - waypoint.blipTex.pixelInset.height);
-						float _9;
-						pixelInset6.y = _9=intermediate9;
+						pixelInset6.y = Mathf.Clamp (guiTexture.pixelInset.y + waypoint.blip.y, guiTexture.pixelInset.y, guiTexture.pixelInset.y + guiTexture.pixelInset.height - waypoint.blipTex.pixelInset.height);
 						waypoint.blipTex.pixelInset=pixelInset6;
 					}
 				}

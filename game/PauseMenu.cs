@@ -46,10 +46,8 @@ public class PauseMenu : MonoBehaviour
 	}
 	public virtual void SetupGUIMatrix ()
 	{
-		float intermediate10 = Screen.width;
-		float intermediate11 = Screen.height;
-		scale.x = intermediate10 / originalWidth;
-		scale.y = intermediate11 / originalHeight;
+		scale.x = Screen.width / originalWidth;
+		scale.y = Screen.height / originalHeight;
 		scale.z = 1;
 		svMat = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, scale);
@@ -62,16 +60,12 @@ public class PauseMenu : MonoBehaviour
 	public virtual void OnGUI ()
 	{
 		if (showUI && alpha > 0) {
-			var intermediate12 = 0.8f * alpha;
 			var color = GUI.color;
-			float _10;
-			color.a = _10=intermediate12;
+			color.a = 0.8f * alpha;
 			GUI.color=color;
 			GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), black);
-			var intermediate13 = 1.0f * alpha;
 			var color2 = GUI.color;
-			float _11;
-			color2.a = _11=intermediate13;
+			color2.a = 1.0f * alpha;
 			GUI.color=color2;
 			SetupGUIMatrix ();
 			GUI.skin = uiSkin;
