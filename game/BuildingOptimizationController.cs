@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using System.Collections;
 [Serializable]
 public class BuildingOptimizationController
 	:
@@ -64,11 +62,8 @@ public class BuildingOptimizationController
 			cooldown = 0;
 			UnityScript.Lang.Array list = new UnityScript.Lang.Array();
 			list.Clear();
-			IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
-			while (enumerator.MoveNext())
+			foreach (Transform child in transform)
 			{
-				object current = enumerator.Current;
-				Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 				if (child != null)
 				{
 					list.Add(child);
@@ -102,11 +97,8 @@ public class BuildingOptimizationController
 		{
 			MonoBehaviour.print("running loop");
 			int num = 0;
-			IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
-			while (enumerator.MoveNext())
+			foreach (Transform child in transform)
 			{
-				object current = enumerator.Current;
-				Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 				if (Vector3.Distance(child.position, cam.position) < distanceThreshold)
 				{
 					if (!child.gameObject.active)
@@ -120,7 +112,7 @@ public class BuildingOptimizationController
 					child.gameObject.SetActiveRecursively(false);
 				}
 			}
-			MonoBehaviour.print(RuntimeServices.op_Addition(RuntimeServices.op_Addition("activated ", num), " buildings"));
+			MonoBehaviour.print("activated " + num + " buildings");
 		}
 	}
 
@@ -154,11 +146,8 @@ public class BuildingOptimizationController
 			cooldown = loopAfterHowManySeconds;
 			if (cam != null)
 			{
-				IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
-				while (enumerator.MoveNext())
+				foreach (Transform child in transform)
 				{
-					object current = enumerator.Current;
-					Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 					if (Vector3.Distance(child.position, cam.position) < distanceThreshold)
 					{
 						if (!child.gameObject.active)

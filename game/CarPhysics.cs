@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class CarPhysics
@@ -35,7 +34,7 @@ public class CarPhysics
 		{
 			if (debug)
 			{
-				Debug.Log(RuntimeServices.op_Addition("CAR PHYSICS - Repeating Force: ", repeat));
+				Debug.Log("CAR PHYSICS - Repeating Force: " + repeat);
 			}
 			repeat--;
 			body.AddForceAtPosition(dir, hit.point, ForceMode.Impulse);

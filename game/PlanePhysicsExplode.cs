@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using System.Collections;
 using System.Linq;
 [Serializable]
 public class PlanePhysicsExplode
@@ -69,11 +67,8 @@ public class PlanePhysicsExplode
 
 	public virtual  void Explode()
 	{
-		IEnumerator enumerator = RuntimeServices.GetEnumerator(transform.Cast<Transform>().ToArray());
-		while (enumerator.MoveNext())
+		foreach (Transform child in transform.Cast<Transform>().ToArray())
 		{
-			object current = enumerator.Current;
-			Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 			if (child != null && child.GetComponent(typeof(Rigidbody)) != null)
 			{
 				child.parent = null;

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using System.Collections;
 [Serializable]
 public class RouteOptimizationController
 	:
@@ -30,11 +28,8 @@ public class RouteOptimizationController
 		cooldown = 0;
 		UnityScript.Lang.Array list = new UnityScript.Lang.Array();
 		list.Clear();
-		IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in transform)
 		{
-			object current = enumerator.Current;
-			Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 			if (child != null)
 			{
 				list.Add(child);
@@ -85,11 +80,8 @@ public class RouteOptimizationController
 			cooldown = loopAfterHowManySeconds;
 			if (cam != null)
 			{
-				IEnumerator enumerator = RuntimeServices.GetEnumerator(transform);
-				while (enumerator.MoveNext())
+				foreach (Transform child in transform)
 				{
-					object current = enumerator.Current;
-					Transform child = (Transform)((current is Transform) ? current : RuntimeServices.Coerce(current, typeof(Transform)));
 					if (child.GetComponent(typeof(Route)) != null)
 					{
 						Route route = (Route)child.GetComponent(typeof(Route));

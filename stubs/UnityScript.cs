@@ -1,17 +1,6 @@
-// Stand-in for Unity's UnityScript runtime (Boo.Lang.Runtime.RuntimeServices, UnityScript.Lang.Array), which the scripts
-// converted from UnityScript call.
+// Stand-in for Unity's UnityScript runtime (UnityScript.Lang.Array), which the scripts converted from UnityScript call.
 using System;
 using System.Collections;
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static IEnumerator GetEnumerator(object enumerable) { return ((IEnumerable)enumerable).GetEnumerator(); }
-		public static object Coerce(object value, Type toType) { return toType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, toType); }
-	}
-}
 
 namespace UnityScript.Lang
 {
