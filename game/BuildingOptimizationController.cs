@@ -43,18 +43,17 @@ public class BuildingOptimizationController
 		}
 		if (cam != null && cam.camera != null && useCameraLayers)
 		{
-			int num = 32;
-			float[] array = new float[num];
-			for (int i = 0; i < array.Length; i++)
+			float[] distances = new float[32];
+			for (int i = 0; i < distances.Length; i++)
 			{
-				array[i] = distanceThreshold;
+				distances[i] = distanceThreshold;
 			}
-			array[11] = distanceThreshold;
-			array[12] = 15000f;
-			array[13] = 10000f;
-			array[14] = 4000f;
-			array[15] = 10000f;
-			cam.camera.layerCullDistances = array;
+			distances[11] = distanceThreshold;
+			distances[12] = 15000f;
+			distances[13] = 10000f;
+			distances[14] = 4000f;
+			distances[15] = 10000f;
+			cam.camera.layerCullDistances = distances;
 			UnityEngine.Object.Destroy(this);
 		}
 		else
@@ -96,7 +95,7 @@ public class BuildingOptimizationController
 		if (cam != null)
 		{
 			MonoBehaviour.print("running loop");
-			int num = 0;
+			int activated = 0;
 			foreach (Transform child in transform)
 			{
 				if (Vector3.Distance(child.position, cam.position) < distanceThreshold)
@@ -104,7 +103,7 @@ public class BuildingOptimizationController
 					if (!child.gameObject.active)
 					{
 						child.gameObject.SetActiveRecursively(true);
-						num++;
+						activated++;
 					}
 				}
 				else if (child.gameObject.active)
@@ -112,7 +111,7 @@ public class BuildingOptimizationController
 					child.gameObject.SetActiveRecursively(false);
 				}
 			}
-			MonoBehaviour.print("activated " + num + " buildings");
+			MonoBehaviour.print("activated " + activated + " buildings");
 		}
 	}
 

@@ -30,21 +30,19 @@ public class CarOptimizationController
 			cam = GameObject.Find("Main Camera").transform;
 		}
 		cooldown = 0;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Car");
-		if (array.Length > 0)
+		GameObject[] carObjects = GameObject.FindGameObjectsWithTag("Car");
+		if (carObjects.Length > 0)
 		{
 			UnityScript.Lang.Array list = new UnityScript.Lang.Array(new object[]
 			{
 				typeof(MovingCars)
 			});
 			list.Clear();
-			int num = 0;
-			GameObject[] array2 = array;
-			for (int num2 = array2.Length; num < num2; num++)
+			for (int i = 0; i < carObjects.Length; i++)
 			{
-				if (array2[num].GetComponent(typeof(MovingCars)) != null)
+				if (carObjects[i].GetComponent(typeof(MovingCars)) != null)
 				{
-					list.Add((MovingCars)array2[num].GetComponent(typeof(MovingCars)));
+					list.Add((MovingCars)carObjects[i].GetComponent(typeof(MovingCars)));
 				}
 			}
 			cars = (MovingCars[])list.ToBuiltin(typeof(MovingCars));
@@ -124,10 +122,8 @@ public class CarOptimizationController
 			cooldown = loopAfterHowManySeconds;
 			if (cam != null)
 			{
-				MovingCars[] array = cars;
-				for (int i = 0; i < array.Length; i++)
+				foreach (MovingCars movingCars in cars)
 				{
-					MovingCars movingCars = array[i];
 					if (Vector3.Distance(movingCars.transform.position, cam.position) < distanceThreshold)
 					{
 						if (!useLegacyRoutine)

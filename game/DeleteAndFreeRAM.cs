@@ -9,11 +9,9 @@ public class DeleteAndFreeRAM
 
 	public virtual  void Start()
 	{
-		Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Renderer));
-		Component[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
+		foreach (Renderer renderer in renderers)
 		{
-			Renderer renderer = (Renderer)array[i];
 			if (renderer != null)
 			{
 				UnityEngine.Object.Destroy(renderer.material);

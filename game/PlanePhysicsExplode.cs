@@ -26,15 +26,13 @@ public class PlanePhysicsExplode
 		}
 		Vector3 position = transform.position;
 		position.y -= 10;
-		Collider[] array = Physics.OverlapSphere(position, radius);
+		Collider[] colliders = Physics.OverlapSphere(position, radius);
 		if (velocity != Vector3.zero)
 		{
 			Explode();
 			Debug.Log("Using Plane's Original Velocity For Explosian!");
-			Collider[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			foreach (Collider collider in colliders)
 			{
-				Collider collider = array2[i];
 				if (!collider)
 				{
 					continue;
@@ -49,17 +47,15 @@ public class PlanePhysicsExplode
 		else
 		{
 			Debug.Log("Using explosive velocity!");
-			Collider[] array3 = array;
-			for (int j = 0; j < array3.Length; j++)
+			foreach (Collider collider in colliders)
 			{
-				Collider collider2 = array3[j];
-				if (!collider2)
+				if (!collider)
 				{
 					continue;
 				}
-				if (collider2.GetComponent(typeof(Rigidbody)) != null)
+				if (collider.GetComponent(typeof(Rigidbody)) != null)
 				{
-					collider2.rigidbody.AddExplosionForce(power, position, radius, 3f);
+					collider.rigidbody.AddExplosionForce(power, position, radius, 3f);
 				}
 			}
 		}

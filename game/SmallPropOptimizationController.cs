@@ -38,17 +38,15 @@ public class SmallPropOptimizationController
 			cam = GameObject.Find("Main Camera").transform;
 		}
 		cooldown = 0;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("SmallProps");
+		GameObject[] propObjects = GameObject.FindGameObjectsWithTag("SmallProps");
 		UnityScript.Lang.Array list = new UnityScript.Lang.Array();
 		list.Clear();
-		int num = 0;
-		GameObject[] array2 = array;
-		for (int num2 = array2.Length; num < num2; num++)
+		for (int i = 0; i < propObjects.Length; i++)
 		{
-			if (array2[num] != null && array2[num].renderer != null)
+			if (propObjects[i] != null && propObjects[i].renderer != null)
 			{
-				list.Add(array2[num].renderer);
-				array2[num].renderer.enabled = false;
+				list.Add(propObjects[i].renderer);
+				propObjects[i].renderer.enabled = false;
 			}
 		}
 		props = (Renderer[])list.ToBuiltin(typeof(Renderer));
