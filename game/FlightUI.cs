@@ -1,25 +1,27 @@
-public class FlightUI : UnityEngine.MonoBehaviour
+using UnityEngine;
+
+public class FlightUI : MonoBehaviour
 {
-    public float uiOpacity;
-    public UnityEngine.GUISkin uiSkin;
-    public UnityEngine.Color uiStringColor;
+    public float uiOpacity = 1f;
+    public GUISkin uiSkin;
+    public Color uiStringColor;
     public string uiString;
     public int spacer;
     private int buttonWidth;
     private int buttonHeight;
-    private UnityEngine.Rect blackRect;
-    public UnityEngine.Texture2D bgBlack;
-    public UnityEngine.Texture2D bgStrip;
-    public UnityEngine.Rect status;
-    public UnityEngine.Rect statusShadow;
+    private Rect blackRect;
+    public Texture2D bgBlack;
+    public Texture2D bgStrip;
+    public Rect status;
+    public Rect statusShadow;
     public UIButton cam;
     public UIButton map;
     public UIButton brakes;
     public UIButton gear;
     public UIButton rudders;
     public UIButton graphics;
-    public UnityEngine.Rect pauseRect;
-    public UnityEngine.Texture2D pause;
+    public Rect pauseRect;
+    public Texture2D pause;
     public Flaps flaps;
     public float rudderSlider;
     public bool rudderTouched;
@@ -32,38 +34,32 @@ public class FlightUI : UnityEngine.MonoBehaviour
     public bool dontUseRudderUI;
     public bool runUiOnUpdate;
     public UI_Countdown countdown;
-    private UnityEngine.Rect countdownRect;
-    private UnityEngine.Rect countdownShadow;
+    private Rect countdownRect;
+    private Rect countdownShadow;
     public UI_Navigation navigation;
-    private UnityEngine.Rect leftArrowRect;
-    private UnityEngine.Rect rightArrowRect;
-    private float originalWidth;
-    private float originalHeight;
-    private UnityEngine.Vector3 scale;
-    private UnityEngine.Matrix4x4 svMat;
-    private UnityEngine.Vector3 screenPos;
-    private UnityEngine.Rect uiRect;
-    private UnityEngine.Rect uiRectRaw;
-    private UnityEngine.Rect uiRectShadow;
-    private UnityEngine.Vector2 uiPivot;
-    private UnityEngine.Rect uiLabel;
-    private UnityEngine.Rect uiLabelShadow;
+    private Rect leftArrowRect;
+    private Rect rightArrowRect;
+    private float originalWidth = 960f;
+    private float originalHeight = 640f;
+    private Vector3 scale;
+    private Matrix4x4 svMat;
+    private Vector3 screenPos;
+    private Rect uiRect;
+    private Rect uiRectRaw;
+    private Rect uiRectShadow;
+    private Vector2 uiPivot;
+    private Rect uiLabel;
+    private Rect uiLabelShadow;
     private float yRatio;
     private float xRatio;
-    private UnityEngine.Matrix4x4 oldMatrix;
-    private float xBuffer;
-    public FlightUI() {
-        uiOpacity = 1f;
-        originalWidth = 960f;
-        originalHeight = 640f;
-        xBuffer = 128;
-    }
+    private Matrix4x4 oldMatrix;
+    private float xBuffer = 128;
     public void Awake()
     {
         flaps.flapsAllignedL = true;
         flaps.flapsAllignedR = true;
         gear.toggled = true;
-        if (UnityEngine.Application.isEditor)
+        if (Application.isEditor)
         {
             updateRectsOnUpdate = true;
         }
@@ -143,35 +139,35 @@ public class FlightUI : UnityEngine.MonoBehaviour
     }
     public void Update()
     {
-        if (UnityEngine.Application.isEditor && updateRectsOnUpdate)
+        if (Application.isEditor && updateRectsOnUpdate)
         {
             Start();
         }
         if (cam.rollover > 0)
         {
-            cam.rollover -= UnityEngine.Time.deltaTime;
+            cam.rollover -= Time.deltaTime;
         }
         if (map.rollover > 0)
         {
-            map.rollover -= UnityEngine.Time.deltaTime;
+            map.rollover -= Time.deltaTime;
         }
         if (brakes.rollover > 0)
         {
-            brakes.rollover -= UnityEngine.Time.deltaTime;
+            brakes.rollover -= Time.deltaTime;
         }
         if (gear.rollover > 0)
         {
-            gear.rollover -= UnityEngine.Time.deltaTime;
+            gear.rollover -= Time.deltaTime;
         }
         scanForBounce = rudderTouched;
         rudderTouched = false;
-        UnityEngine.Touch[] touches = UnityEngine.Input.touches;
+        Touch[] touches = Input.touches;
         for (int i = 0; i < touches.Length; i++)
         {
             if (!rudderTouched)
             {
-                UnityEngine.Vector2 touchPos = touches[i].position;
-                touchPos.y = UnityEngine.Screen.height - touchPos.y;
+                Vector2 touchPos = touches[i].position;
+                touchPos.y = Screen.height - touchPos.y;
                 rudderTouched = rudders.rect.Contains(touchPos);
             }
         }
@@ -184,7 +180,7 @@ public class FlightUI : UnityEngine.MonoBehaviour
             }
             if (rudderBounceValue != 0)
             {
-                rudderSlider = UnityEngine.Mathf.MoveTowards(rudderSlider, rudderBounceValue, UnityEngine.Time.deltaTime * 2);
+                rudderSlider = Mathf.MoveTowards(rudderSlider, rudderBounceValue, Time.deltaTime * 2);
                 if (rudderSlider == rudderBounceValue)
                 {
                     rudderBounceValue = 0;
@@ -192,22 +188,22 @@ public class FlightUI : UnityEngine.MonoBehaviour
             }
             else
             {
-                rudderSlider = UnityEngine.Mathf.MoveTowards(rudderSlider, 0f, UnityEngine.Time.deltaTime / 3);
+                rudderSlider = Mathf.MoveTowards(rudderSlider, 0f, Time.deltaTime / 3);
             }
         }
         if (countdown.enable && DialogUI.ended)
         {
             if (uiOpacity <= 0 && countdown.opacity < 1)
             {
-                countdown.opacity += UnityEngine.Time.deltaTime;
+                countdown.opacity += Time.deltaTime;
             }
             else if (uiOpacity > 0 && countdown.opacity > 0)
             {
-                countdown.opacity -= UnityEngine.Time.deltaTime * 4;
+                countdown.opacity -= Time.deltaTime * 4;
             }
             if (countdown.timer > 0)
             {
-                countdown.timer -= UnityEngine.Time.deltaTime;
+                countdown.timer -= Time.deltaTime;
             }
             else
             {
@@ -236,11 +232,11 @@ public class FlightUI : UnityEngine.MonoBehaviour
         {
             if (uiOpacity <= 0 && navigation.opacity < 1)
             {
-                navigation.opacity += UnityEngine.Time.deltaTime;
+                navigation.opacity += Time.deltaTime;
             }
             else if (uiOpacity > 0 && navigation.opacity > 0)
             {
-                navigation.opacity -= UnityEngine.Time.deltaTime * 4;
+                navigation.opacity -= Time.deltaTime * 4;
             }
             if (navigation.wayPoint != null)
             {
@@ -251,22 +247,22 @@ public class FlightUI : UnityEngine.MonoBehaviour
     }
     public void SetupGUIMatrix()
     {
-        scale.x = UnityEngine.Screen.width / originalWidth;
-        scale.y = UnityEngine.Screen.height / originalHeight;
+        scale.x = Screen.width / originalWidth;
+        scale.y = Screen.height / originalHeight;
         scale.z = 1;
-        svMat = UnityEngine.GUI.matrix;
-        UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, scale);
+        svMat = GUI.matrix;
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
     }
     public void EndGUIMatrix()
     {
-        UnityEngine.GUI.matrix = svMat;
-        UnityEngine.GUI.color = UnityEngine.Color.white;
+        GUI.matrix = svMat;
+        GUI.color = Color.white;
     }
     private void SetGUIAlpha(float alpha)
     {
-        UnityEngine.Color color = UnityEngine.GUI.color;
+        Color color = GUI.color;
         color.a = alpha;
-        UnityEngine.GUI.color = color;
+        GUI.color = color;
     }
     public void OnGUI()
     {
@@ -275,37 +271,37 @@ public class FlightUI : UnityEngine.MonoBehaviour
             return;
         }
         SetupGUIMatrix();
-        UnityEngine.GUI.skin = uiSkin;
-        if ((map.rollover > 0 && UnityEngine.Time.timeScale == 0) || (PauseMenu.comp != null && PauseMenu.comp.showUI))
+        GUI.skin = uiSkin;
+        if ((map.rollover > 0 && Time.timeScale == 0) || (PauseMenu.comp != null && PauseMenu.comp.showUI))
         {
             uiOpacity = 0;
         }
-        if (neverHideUI && UnityEngine.Application.isEditor)
+        if (neverHideUI && Application.isEditor)
         {
             uiOpacity = 1;
         }
-        SetGUIAlpha(UnityEngine.Mathf.Clamp(uiOpacity, 0f, 0.8f));
-        UnityEngine.GUI.DrawTexture(blackRect, bgStrip);
+        SetGUIAlpha(Mathf.Clamp(uiOpacity, 0f, 0.8f));
+        GUI.DrawTexture(blackRect, bgStrip);
         SetGUIAlpha(0.5f);
-        UnityEngine.GUI.DrawTexture(status, bgBlack);
-        UnityEngine.GUI.contentColor = UnityEngine.Color.black;
+        GUI.DrawTexture(status, bgBlack);
+        GUI.contentColor = Color.black;
         SetGUIAlpha(1f);
-        UnityEngine.GUI.Label(statusShadow, uiString);
-        UnityEngine.GUI.contentColor = uiStringColor;
-        UnityEngine.GUI.Label(status, uiString);
-        UnityEngine.GUI.color = UnityEngine.Color.white;
-        UnityEngine.GUI.contentColor = UnityEngine.Color.white;
-        SetGUIAlpha(UnityEngine.Mathf.Clamp(uiOpacity, 0f, 1f));
+        GUI.Label(statusShadow, uiString);
+        GUI.contentColor = uiStringColor;
+        GUI.Label(status, uiString);
+        GUI.color = Color.white;
+        GUI.contentColor = Color.white;
+        SetGUIAlpha(Mathf.Clamp(uiOpacity, 0f, 1f));
         DrawButton(cam);
         DrawButton(map);
         DrawButton(brakes);
         DrawButton(gear);
-        if (map.rollover <= 0 && UnityEngine.Time.timeScale != 0)
+        if (map.rollover <= 0 && Time.timeScale != 0)
         {
-            UnityEngine.GUI.color = UnityEngine.Color.white;
-            UnityEngine.GUI.contentColor = UnityEngine.Color.white;
-            SetGUIAlpha(UnityEngine.Mathf.Clamp(uiOpacity, 0f, 1f));
-            if (UnityEngine.GUI.Button(pauseRect, pause, uiSkin.customStyles[0]) && uiOpacity > 0.8f)
+            GUI.color = Color.white;
+            GUI.contentColor = Color.white;
+            SetGUIAlpha(Mathf.Clamp(uiOpacity, 0f, 1f));
+            if (GUI.Button(pauseRect, pause, uiSkin.customStyles[0]) && uiOpacity > 0.8f)
             {
                 print("We pressed Pause!");
                 if (PauseMenu.comp != null)
@@ -319,13 +315,13 @@ public class FlightUI : UnityEngine.MonoBehaviour
                 }
             }
         }
-        UnityEngine.GUI.color = UnityEngine.Color.white;
-        UnityEngine.GUI.contentColor = UnityEngine.Color.white;
-        SetGUIAlpha(UnityEngine.Mathf.Clamp(uiOpacity, 0f, 0.9f));
+        GUI.color = Color.white;
+        GUI.contentColor = Color.white;
+        SetGUIAlpha(Mathf.Clamp(uiOpacity, 0f, 0.9f));
         if (!dontUseFlapsUI)
         {
             flaps.oldFlapValue = flaps.flapSlider;
-            flaps.flapSlider = UnityEngine.GUI.VerticalSlider(flaps.rect, flaps.flapSlider, 1f, 0f);
+            flaps.flapSlider = GUI.VerticalSlider(flaps.rect, flaps.flapSlider, 1f, 0f);
             if (flaps.oldFlapValue != flaps.flapSlider)
             {
                 flaps.flapsAllignedL = false;
@@ -334,18 +330,18 @@ public class FlightUI : UnityEngine.MonoBehaviour
         }
         if (!dontUseRudderUI)
         {
-            rudderSlider = UnityEngine.GUI.HorizontalSlider(rudders.rect, rudderSlider, -1f, 1f);
+            rudderSlider = GUI.HorizontalSlider(rudders.rect, rudderSlider, -1f, 1f);
         }
         if (countdown.enable)
         {
             SetGUIAlpha(countdown.opacity * 0.5f);
-            UnityEngine.GUI.DrawTexture(countdownRect, bgBlack);
-            UnityEngine.GUI.contentColor = UnityEngine.Color.black;
+            GUI.DrawTexture(countdownRect, bgBlack);
+            GUI.contentColor = Color.black;
             SetGUIAlpha(countdown.opacity);
-            UnityEngine.GUI.Label(countdownShadow, countdown.formattedString);
-            UnityEngine.GUI.contentColor = uiStringColor;
+            GUI.Label(countdownShadow, countdown.formattedString);
+            GUI.contentColor = uiStringColor;
             SetGUIAlpha(countdown.opacity);
-            UnityEngine.GUI.Label(countdownRect, countdown.formattedString);
+            GUI.Label(countdownRect, countdown.formattedString);
         }
         SetGUIAlpha(1f);
         if (navigation.enable && !navigation.wayPointOnScreen)
@@ -355,12 +351,12 @@ public class FlightUI : UnityEngine.MonoBehaviour
             {
                 if (navigation.leftArrow != null)
                 {
-                    UnityEngine.GUI.DrawTexture(leftArrowRect, navigation.leftArrow);
+                    GUI.DrawTexture(leftArrowRect, navigation.leftArrow);
                 }
             }
             else if (navigation.leftOrRight > navigation.frontSpace && navigation.rightArrow != null)
             {
-                UnityEngine.GUI.DrawTexture(rightArrowRect, navigation.rightArrow);
+                GUI.DrawTexture(rightArrowRect, navigation.rightArrow);
             }
         }
         EndGUIMatrix();
@@ -369,19 +365,19 @@ public class FlightUI : UnityEngine.MonoBehaviour
             WayPointOnGUI();
         }
     }
-    public float LeftOrRight(UnityEngine.Transform target)
+    public float LeftOrRight(Transform target)
     {
-        UnityEngine.Vector3 forward = transform.TransformDirection(UnityEngine.Vector3.forward);
-        UnityEngine.Vector3 toTarget = target.position - transform.position;
+        Vector3 forward = transform.TransformDirection(Vector3.forward);
+        Vector3 toTarget = target.position - transform.position;
         float side;
-        if (UnityEngine.Vector3.Dot(forward, toTarget) < 0)
+        if (Vector3.Dot(forward, toTarget) < 0)
         {
             navigation.facingTarget = false;
             side = (navigation.frontSpace + 5) * -1;
         }
         else
         {
-            UnityEngine.Vector3 localTarget = transform.InverseTransformPoint(target.position);
+            Vector3 localTarget = transform.InverseTransformPoint(target.position);
             navigation.facingTarget = true;
             side = localTarget.x;
         }
@@ -391,7 +387,7 @@ public class FlightUI : UnityEngine.MonoBehaviour
     {
         if (theButton.disabled)
         {
-            SetGUIAlpha(UnityEngine.Mathf.Clamp(uiOpacity, 0f, 0.2f));
+            SetGUIAlpha(Mathf.Clamp(uiOpacity, 0f, 0.2f));
         }
         else
         {
@@ -399,21 +395,21 @@ public class FlightUI : UnityEngine.MonoBehaviour
         }
         if (theButton.toggled || theButton.rollover > 0)
         {
-            UnityEngine.GUI.DrawTexture(theButton.rect, theButton.on);
+            GUI.DrawTexture(theButton.rect, theButton.on);
         }
         else
         {
-            UnityEngine.GUI.DrawTexture(theButton.rect, theButton.off);
+            GUI.DrawTexture(theButton.rect, theButton.off);
         }
     }
     public void WayPointUpdate()
     {
         if (navigation.wayPoint != null && navigation.enable)
         {
-            xRatio = UnityEngine.Screen.width * 1f / 960f;
-            yRatio = UnityEngine.Screen.height * 1f / 640f;
-            screenPos = UnityEngine.Camera.mainCamera.WorldToScreenPoint(navigation.wayPoint.position);
-            uiRect = new UnityEngine.Rect(screenPos.x - 32 * yRatio, UnityEngine.Screen.height - screenPos.y - 64 * yRatio, 64 * yRatio, 64 * yRatio);
+            xRatio = Screen.width * 1f / 960f;
+            yRatio = Screen.height * 1f / 640f;
+            screenPos = Camera.mainCamera.WorldToScreenPoint(navigation.wayPoint.position);
+            uiRect = new Rect(screenPos.x - 32 * yRatio, Screen.height - screenPos.y - 64 * yRatio, 64 * yRatio, 64 * yRatio);
             uiRectShadow = uiRect;
             uiRectShadow.x += 1;
             uiRectShadow.y += 1;
@@ -424,15 +420,15 @@ public class FlightUI : UnityEngine.MonoBehaviour
             uiLabelShadow.y += 1;
             if (uiOpacity < 1)
             {
-                uiOpacity += UnityEngine.Time.deltaTime * 4;
+                uiOpacity += Time.deltaTime * 4;
             }
-            uiPivot = new UnityEngine.Vector2(uiRect.x + uiRect.width / 2, uiRect.y + uiRect.height / 2);
-            UnityEngine.Rect visibleArea = new UnityEngine.Rect(0 - uiRect.width, 0 - uiRect.height, UnityEngine.Screen.width + uiRect.width, UnityEngine.Screen.height + uiRect.height);
-            navigation.wayPointOnScreen = navigation.facingTarget && visibleArea.Contains(new UnityEngine.Vector2(uiRect.x, uiRect.y));
+            uiPivot = new Vector2(uiRect.x + uiRect.width / 2, uiRect.y + uiRect.height / 2);
+            Rect visibleArea = new Rect(0 - uiRect.width, 0 - uiRect.height, Screen.width + uiRect.width, Screen.height + uiRect.height);
+            navigation.wayPointOnScreen = navigation.facingTarget && visibleArea.Contains(new Vector2(uiRect.x, uiRect.y));
         }
         else if (uiOpacity > 0)
         {
-            uiOpacity -= UnityEngine.Time.deltaTime * 4;
+            uiOpacity -= Time.deltaTime * 4;
         }
     }
     public void WayPointOnGUI()
@@ -441,21 +437,21 @@ public class FlightUI : UnityEngine.MonoBehaviour
         {
             if (navigation.wayPointLabel != string.Empty)
             {
-                UnityEngine.GUI.color = UnityEngine.Color.black;
+                GUI.color = Color.black;
                 SetGUIAlpha(navigation.opacity * 0.5f);
-                UnityEngine.GUI.Label(uiLabelShadow, navigation.wayPointLabel, uiSkin.customStyles[1]);
-                UnityEngine.GUI.color = UnityEngine.Color.white;
+                GUI.Label(uiLabelShadow, navigation.wayPointLabel, uiSkin.customStyles[1]);
+                GUI.color = Color.white;
                 SetGUIAlpha(navigation.opacity * 1);
-                UnityEngine.GUI.Label(uiLabel, navigation.wayPointLabel, uiSkin.customStyles[1]);
+                GUI.Label(uiLabel, navigation.wayPointLabel, uiSkin.customStyles[1]);
                 SetGUIAlpha(navigation.opacity * 0.5f);
             }
             SetGUIAlpha(navigation.opacity * 0.5f);
-            UnityEngine.GUI.DrawTexture(uiRect, navigation.downArrow);
+            GUI.DrawTexture(uiRect, navigation.downArrow);
         }
         else if (navigation.wayPoint == null && navigation.enable && uiOpacity > 0)
         {
             SetGUIAlpha(navigation.opacity * 0.5f);
-            UnityEngine.GUI.DrawTexture(uiRect, navigation.downArrow);
+            GUI.DrawTexture(uiRect, navigation.downArrow);
         }
     }
 }

@@ -1,8 +1,8 @@
-public class NearBounce : UnityEngine.MonoBehaviour
+using UnityEngine;
+
+public class NearBounce : MonoBehaviour
 {
     bool crashed = false;
-    public NearBounce() {
-    }
     public void crash()
     {
         crashed = true;
@@ -11,14 +11,14 @@ public class NearBounce : UnityEngine.MonoBehaviour
     {
         if (crashed == true)
         {
-            UnityEngine.GUI.Label(new UnityEngine.Rect(((float)(((UnityEngine.Screen.width / 2) - 100))), ((float)(((UnityEngine.Screen.height / 2) - 10))), ((float)(320)), ((float)(20))), "You Crashed!! Tap the screen to restart.");
+            GUI.Label(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 10, 320, 20), "You Crashed!! Tap the screen to restart.");
         }
     }
-    public new void Update()
+    public void Update()
     {
-        if (UnityEngine.Input.touchCount > 0 && crashed == true)
+        if (Input.touchCount > 0 && crashed == true)
         {
-            UnityEngine.Application.LoadLevel(3);
+            Application.LoadLevel(3);
         }
     }
 }
