@@ -233,7 +233,6 @@ using UnityEngine;
 	}
 	
 	virtual public void Update () {
-		const bool True = true;
 		
 		if (disablePhysics == false) {
 
@@ -270,7 +269,7 @@ using UnityEngine;
 			
 			if (accel.z > 0.2f && accel.z < 0.8f) {
 				
-				landing.pullingUp = True;
+				landing.pullingUp = true;
 				
 			} else landing.pullingUp = false;
 
@@ -342,7 +341,7 @@ using UnityEngine;
 				
 				} else landing.safeSideAngle = false;
 				
-				if (landing.safeAngle == true && landing.safeSideAngle == true) landing.okToLand = True; else landing.okToLand = false;
+				if (landing.safeAngle == true && landing.safeSideAngle == true) landing.okToLand = true; else landing.okToLand = false;
 				
 				
 				if (Vector3.Angle(transform.forward, landing.landingHelper.forward) < 40) {
@@ -396,7 +395,7 @@ using UnityEngine;
 				
 				} else landing.safeSideAngle = false;
 				
-				if (landing.safeAngle == true && landing.safeSideAngle == true && speed.mph < landing.safeSpeed) landing.okToLand = True; else landing.okToLand = false;
+				if (landing.safeAngle == true && landing.safeSideAngle == true && speed.mph < landing.safeSpeed) landing.okToLand = true; else landing.okToLand = false;
 				
 				
 				if (Physics.Raycast(transform.position + new Vector3(0,5,0), -Vector3.up, out landed.goundHit, landed.planeHeight + 1, layerMask)) {
@@ -416,10 +415,9 @@ using UnityEngine;
 				
 				if (landed.groundDistance < landed.planeHeight) {
 				
-					var newPosition = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight *  5);
-					Vector3 buffer4 = transform.position;
-					buffer4.y = newPosition;
-					transform.position = buffer4;
+					Vector3 position = transform.position;
+					position.y = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight *  5);
+					transform.position = position;
 					
 				}
 				
@@ -665,7 +663,7 @@ using UnityEngine;
 			
 			if (gearsAndFlaps.gearSetup.active) {
 				
-				if (gearsAndFlaps.gearSetup.animation != null && gearsAndFlaps.gear == True && gearsAndFlaps.gearSetup.currentAnimation != gearsAndFlaps.gearSetup.startAnimation) { 
+				if (gearsAndFlaps.gearSetup.animation != null && gearsAndFlaps.gear == true && gearsAndFlaps.gearSetup.currentAnimation != gearsAndFlaps.gearSetup.startAnimation) { 
 				
 					gearsAndFlaps.gearSetup.animation.Play(gearsAndFlaps.gearSetup.wheelsOut);
 					
@@ -774,7 +772,7 @@ using UnityEngine;
 					
 					if (speed.mph > speed.stallSpeed + speed.stallOffset && gravity.stall == false) {
 						
-						if (forceThrust.position != null) thisRigidbody.AddForceAtPosition(thisTransform.forward * speed.uiCurrent, forceThrust.position);
+						thisRigidbody.AddForceAtPosition(thisTransform.forward * speed.uiCurrent, forceThrust.position);
 						
 						if (gearsAndFlaps.flapSetup.active) thisRigidbody.AddForceAtPosition(forceNoseUp.up * (1-ui.comp.flaps.flapSlider) * 0.02f, forceNoseUp.position, ForceMode.Force);
 						
@@ -891,14 +889,14 @@ using UnityEngine;
 					if (Physics.Raycast(transform.position + new Vector3(0, 0, 0), -Vector3.up, out landed.goundHit, 1.5f)) {
 					
 						if (transform.localEulerAngles.x > 0 && transform.localEulerAngles.x < 340) {
-							Vector3 buffer4 = transform.localEulerAngles;
-							buffer4.x = 0;
-							buffer4.z = 0;
-							transform.localEulerAngles = buffer4;
+							Vector3 angles = transform.localEulerAngles;
+							angles.x = 0;
+							angles.z = 0;
+							transform.localEulerAngles = angles;
 						} else if (transform.localEulerAngles.x >= 340 && transform.localEulerAngles.x < 356) {
-							Vector3 buffer4 = transform.localEulerAngles;
-							buffer4.x = 356;
-							transform.localEulerAngles = buffer4;
+							Vector3 angles = transform.localEulerAngles;
+							angles.x = 356;
+							transform.localEulerAngles = angles;
 						}
 					
 					}
@@ -948,9 +946,9 @@ using UnityEngine;
 						
 						landed.zAngle = Mathf.MoveTowardsAngle(transform.localEulerAngles.z, 0, Time.deltaTime * 45);
 						
-						Vector3 buffer4 = transform.localEulerAngles;
-						buffer4.z = landed.zAngle;
-						transform.localEulerAngles = buffer4;
+						Vector3 angles = transform.localEulerAngles;
+						angles.z = landed.zAngle;
+						transform.localEulerAngles = angles;
 										
 					}
 					
@@ -958,9 +956,9 @@ using UnityEngine;
 
 						landed.xAngle = Mathf.MoveTowardsAngle(transform.localEulerAngles.x, 0, Time.deltaTime * 45);
 						
-						Vector3 buffer4 = transform.localEulerAngles;
-						buffer4.x = landed.xAngle;
-						transform.localEulerAngles = buffer4;
+						Vector3 angles = transform.localEulerAngles;
+						angles.x = landed.xAngle;
+						transform.localEulerAngles = angles;
 
 					}
 					
@@ -1085,10 +1083,9 @@ using UnityEngine;
 				landed.groundDistance = landed.goundHit.distance;
 				
 				if (landed.groundDistance < landed.planeHeight) {
-					var newPosition = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight *  4);
-					Vector3 buffer4 = transform.position;
-					buffer4.y = newPosition;
-					transform.position = buffer4;
+					Vector3 position = transform.position;
+					position.y = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight *  4);
+					transform.position = position;
 					
 					if (landing.blockFloorCollide <= 0) {
 						landing.collidingWithFloor = 0.25f;
@@ -1130,7 +1127,7 @@ using UnityEngine;
 			
 			PlanePhysicsExplode attachFast; 
 			
-			if (prefabs.loaded != null && prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) != false) {
+			if (prefabs.loaded != null && prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) != null) {
 				
 				attachFast = (PlanePhysicsExplode)prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode));
 				attachFast.velocity = rigidbody.velocity;
@@ -1215,28 +1212,23 @@ using UnityEngine;
 	
 	virtual public void OnGUI()
 	{
-		const bool True = true;
 		
 		ui.comp.uiOpacity = ui.alpha;
 		
 		SetupGUIMatrix ();
 		
-		if (ui.calibrationUI == True) {
+		if (ui.calibrationUI == true) {
 			
 			GUI.skin = ui.calibrationSkin;
 			
-			float newColor = 0.8f;
-
 			Color calibrationColor = GUI.color;
-			calibrationColor.a =newColor;			
+			calibrationColor.a = 0.8f;			
 			GUI.color = calibrationColor;
 		
 			GUI.Box (new Rect (0, 0, 961, 641), "", ui.calibrationSkin.customStyles[0]);
 			
-			newColor = 1;
-
 			calibrationColor = GUI.color;
-			calibrationColor.a =newColor;			
+			calibrationColor.a = 1;			
 			GUI.color = calibrationColor;
 			
 			GUI.BeginGroup (new Rect (280, 205, 400, 230));
@@ -1275,61 +1267,49 @@ using UnityEngine;
 				if (ui.camStatus > 0) ui.camStatus = ui.camStatus - Time.deltaTime; else ui.camStatus = 0;
 			}
 			
-			Rect tmp2 = new Rect();
-			tmp2.width = 64;
-			tmp2.x = 960 - ((ui.comp.spacer*4) + tmp2.width);
-			tmp2.height = 400;
-			tmp2.y = (320 - (tmp2.height / 2 ));
+			Rect throttleRect = new Rect();
+			throttleRect.width = 64;
+			throttleRect.x = 960 - ((ui.comp.spacer*4) + throttleRect.width);
+			throttleRect.height = 400;
+			throttleRect.y = (320 - (throttleRect.height / 2 ));
 			
 			if (ui.alpha >= 0.01f && !(ui.showMap) && !(PauseMenu.comp != null && PauseMenu.comp.showUI == true)) {
 			
 				GUI.skin = ui.customSkin;
 				
-				float newColor = 1.0f * ui.alpha;
-				
 				Color customButton = GUI.color;
-				customButton.a =newColor;
+				customButton.a = 1.0f * ui.alpha;
 				GUI.color = customButton;
 
-				newColor = 0.7f * ui.alpha;
-				
 				customButton = GUI.color;
-				customButton.a =newColor;
+				customButton.a = 0.7f * ui.alpha;
 				GUI.color = customButton;
 			
-				newColor = 1.0f;
-				
 				customButton = GUI.color;
-				customButton.a =newColor;
+				customButton.a = 1.0f;
 				GUI.color = customButton;
 				
-				newColor = ui.alpha;
-				
 				Color textColor = GUI.contentColor;
-				textColor.a =newColor;
+				textColor.a = ui.alpha;
 				GUI.contentColor = textColor;
 				
-				newColor = 0.8f * ui.alpha;
-				
 				customButton = GUI.color;
-				customButton.a =newColor;
+				customButton.a = 0.8f * ui.alpha;
 				GUI.color = customButton;
 
 				if (ui.alpha < 0.5f) {
 				
-					ui.vSliderValue = GUI.VerticalSlider(tmp2, ui.vSliderValue, ui.maxVSlider, ui.minVSlider);
+					ui.vSliderValue = GUI.VerticalSlider(throttleRect, ui.vSliderValue, ui.maxVSlider, ui.minVSlider);
 				} else {
 					
-					ui.vSliderValue = GUI.VerticalSlider(tmp2, ui.vSliderValue, ui.maxVSlider, ui.minVSlider);
+					ui.vSliderValue = GUI.VerticalSlider(throttleRect, ui.vSliderValue, ui.maxVSlider, ui.minVSlider);
 					
 				}
 				
-				if (ui.maxVSlider != null && ui.vSliderValue != null) ui.vSliderPercentage = (100 / ui.maxVSlider) * ui.vSliderValue ;
-				
-				newColor = 1.0f * ui.alpha;
+				ui.vSliderPercentage = (100 / ui.maxVSlider) * ui.vSliderValue ;
 				
 				customButton = GUI.color;
-				customButton.a =newColor;
+				customButton.a = 1.0f * ui.alpha;
 				GUI.color = customButton;
 				
 				if (GUI.Button ((ui.comp.cam.rect), "") && ui.alpha >= 0.5f && ui.buttonBlock == 0) {
@@ -1428,16 +1408,12 @@ using UnityEngine;
 			
 			GUI.skin = ui.speedSkin;
 
-			float textAlpha = 1;
-			
 			Color textColor = GUI.contentColor;
-			textColor.a =textAlpha;
+			textColor.a = 1;
 			GUI.contentColor = textColor;
 				
-			textAlpha = 1;
-	
 			textColor = GUI.color;
-			textColor.a =textAlpha;
+			textColor.a = 1;
 			GUI.color = textColor;
 			
 			if (Time.timeScale == 0 && !ui.showMap) ui.comp.uiString = "Game Paused! ";
@@ -1470,17 +1446,16 @@ using UnityEngine;
 	}
 	
 	virtual public void DetectStalling (bool ApplyDrop) {
-		const bool True = true;
 		
 		if (stallDetection.stalled == false) {
 			
 			stallDetection.steepValue = Vector3.Dot(transform.forward,stallDetection.steepAngleHelper.forward);
 			
-			if (stallDetection.steepValue > stallDetection.steepThreshhold * -1 && stallDetection.steepValue < stallDetection.steepThreshhold) stallDetection.isFacingSteepAngle = True; else stallDetection.isFacingSteepAngle = false;
+			if (stallDetection.steepValue > stallDetection.steepThreshhold * -1 && stallDetection.steepValue < stallDetection.steepThreshhold) stallDetection.isFacingSteepAngle = true; else stallDetection.isFacingSteepAngle = false;
 			
-			if (Vector3.Dot(transform.forward,stallDetection.lowAngleHelper.forward) > 0) stallDetection.diving = True; else stallDetection.diving = false;
+			if (Vector3.Dot(transform.forward,stallDetection.lowAngleHelper.forward) > 0) stallDetection.diving = true; else stallDetection.diving = false;
 			
-			if ((speed.current <= (600 * speed.multiplier) && stallDetection.diving == false) || (speed.current <= (1200 * speed.multiplier) && stallDetection.isFacingSteepAngle == True && stallDetection.diving == false)) {
+			if ((speed.current <= (600 * speed.multiplier) && stallDetection.diving == false) || (speed.current <= (1200 * speed.multiplier) && stallDetection.isFacingSteepAngle == true && stallDetection.diving == false)) {
 				
 				stallDetection.speedOffset = 1 - (speed.current / 1500) * speed.multiplier;
 
@@ -1502,18 +1477,17 @@ using UnityEngine;
 			
 		}
 		
-		if (stallDetection.stalled == True) {
+		if (stallDetection.stalled == true) {
 
 			stallDetection.lerpDrop = Mathf.Lerp (stallDetection.lerpDrop, stallDetection.altitudeDrop, Time.fixedDeltaTime * stallDetection.lerpDropSpeed);
 
 			if (ApplyDrop) {
 				
-				var tmp = transform.position.y - stallDetection.altitudeDrop * Time.fixedDeltaTime;
-				Vector3 buffer4 = transform.position;
+				Vector3 position = transform.position;
 				
-				buffer4.y = tmp;
+				position.y = transform.position.y - stallDetection.altitudeDrop * Time.fixedDeltaTime;
 			
-				transform.position = buffer4;
+				transform.position = position;
 				
 			}
 			
@@ -1596,14 +1570,13 @@ using UnityEngine;
 			
 		}
 		
-		if (gravity.cfBalance > speed.takeOffSpeed) gravity.cfBalance = (float)speed.takeOffSpeed;
+		if (gravity.cfBalance > speed.takeOffSpeed) gravity.cfBalance = speed.takeOffSpeed;
 		
 		if (gravity.constantForce > 0) {
 			if (transform.eulerAngles.x != 45) {
-				var tmp = 45;
-				Vector3 buffer4 = stallDetection.diveHelper.eulerAngles;
-				buffer4.x = tmp;
-				stallDetection.diveHelper.eulerAngles =	buffer4;
+				Vector3 diveAngles = stallDetection.diveHelper.eulerAngles;
+				diveAngles.x = 45;
+				stallDetection.diveHelper.eulerAngles =	diveAngles;
 			}
 
 			if (gravity.constantForce > gravity.invertedForce) thisRigidbody.AddForceAtPosition(transform.up * -1 * (gravity.constantForce * gravity.dropIntensity * (Time.fixedDeltaTime * 1)), forceDrop.position, ForceMode.Force);
@@ -1845,11 +1818,11 @@ using UnityEngine;
 					
 					if (rigidbody.velocity.magnitude > 0.1f) {
 						
-						for (var blockLoop = 0; blockLoop < prefabs.waterSFX.Length; blockLoop++) if (prefabs.waterSFX[blockLoop] != null) prefabs.waterSFX[blockLoop].Play();
+						for (var i = 0; i < prefabs.waterSFX.Length; i++) if (prefabs.waterSFX[i] != null) prefabs.waterSFX[i].Play();
 						
 					} else {
 						
-						for (var blockLoop2 = 0; blockLoop2 < prefabs.waterSFX.Length; blockLoop2++) if (prefabs.waterSFX[blockLoop2] != null) prefabs.waterSFX[blockLoop2].Stop();
+						for (var i = 0; i < prefabs.waterSFX.Length; i++) if (prefabs.waterSFX[i] != null) prefabs.waterSFX[i].Stop();
 						
 					}
 					
@@ -1857,7 +1830,7 @@ using UnityEngine;
 					
 				} else {
 					
-					for (var blockLoop3 = 0; blockLoop3 < prefabs.waterSFX.Length; blockLoop3++) if (prefabs.waterSFX[blockLoop3] != null) prefabs.waterSFX[blockLoop3].Stop();
+					for (var i = 0; i < prefabs.waterSFX.Length; i++) if (prefabs.waterSFX[i] != null) prefabs.waterSFX[i].Stop();
 					
 					water.onWater = false;
 				
@@ -1865,7 +1838,7 @@ using UnityEngine;
 			
 			} else {
 	
-				for (var blockLoop4 = 0; blockLoop4 < prefabs.waterSFX.Length; blockLoop4++) if (prefabs.waterSFX[blockLoop4] != null) prefabs.waterSFX[blockLoop4].Stop();
+				for (var i = 0; i < prefabs.waterSFX.Length; i++) if (prefabs.waterSFX[i] != null) prefabs.waterSFX[i].Stop();
 				
 				water.onWater = false;
 				
@@ -1879,11 +1852,9 @@ using UnityEngine;
 			
 			if (water.reverseBob == false) {
 				
-				var tmp2 = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight - 0.26f * water.bobMultiplier + water.currentSpeedHeight, Time.fixedDeltaTime * water.bobSpeed);
-				
-				Vector3 buffer4 = water.bobTransform.localPosition;
-				buffer4.y = tmp2;
-				water.bobTransform.localPosition = buffer4;
+				Vector3 position = water.bobTransform.localPosition;
+				position.y = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight - 0.26f * water.bobMultiplier + water.currentSpeedHeight, Time.fixedDeltaTime * water.bobSpeed);
+				water.bobTransform.localPosition = position;
 				
 				if (water.bobTransform.localPosition.y <= water.originalHeight - 0.25f * water.bobMultiplier + water.currentSpeedHeight) {
 					water.reverseBob = true;
@@ -1891,10 +1862,9 @@ using UnityEngine;
 				
 			} else {
 			
-				var tmp2 = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight + water.currentSpeedHeight, Time.fixedDeltaTime * water.bobSpeed);
-				Vector3 buffer4 = water.bobTransform.localPosition;
-				buffer4.y = tmp2;
-				water.bobTransform.localPosition	 = buffer4;
+				Vector3 position = water.bobTransform.localPosition;
+				position.y = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight + water.currentSpeedHeight, Time.fixedDeltaTime * water.bobSpeed);
+				water.bobTransform.localPosition	 = position;
 				
 				if (water.bobTransform.localPosition.y >= water.originalHeight + water.currentSpeedHeight) {
 					
@@ -1909,10 +1879,9 @@ using UnityEngine;
 			water.reverseBob = false;
 			
 			if (water.bobTransform.localPosition.y != water.originalHeight) {
-				var tmp2 = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight, Time.fixedDeltaTime);
-				Vector3 buffer4 = water.bobTransform.localPosition;
-				buffer4.y = tmp2;
-				water.bobTransform.localPosition = buffer4;
+				Vector3 position = water.bobTransform.localPosition;
+				position.y = Mathf.MoveTowards(water.bobTransform.localPosition.y, water.originalHeight, Time.fixedDeltaTime);
+				water.bobTransform.localPosition = position;
 			}
 			
 		} 
