@@ -66,7 +66,7 @@ public class Cockpit : MonoBehaviour
 	
 	
 	public void LateUpdate () {
-		if(typeof(CameraController) != null && CameraController.cc != null && CameraController.cc.cameraMode == CameraMode.Cockpit)
+		if(CameraController.cc != null && CameraController.cc.cameraMode == CameraMode.Cockpit)
 			isActive = true;
 		else isActive = false;
 

@@ -367,8 +367,8 @@ public class FlightController : MonoBehaviour {
 
 		if(gameMode == GameMode.Flying) {
 			
-			if(calibrationZ > 0) { myPitch = Mathf.Atan2(accel.x, accel.z) * -57.29578f; }
-			else { myPitch = Mathf.Atan2(accel.x, -accel.z) * 57.29578f; }
+			if(calibrationZ > 0) { myPitch = Mathf.Atan2(accel.x, accel.z) * -Mathf.Rad2Deg; }
+			else { myPitch = Mathf.Atan2(accel.x, -accel.z) * Mathf.Rad2Deg; }
 			
 			calPitch = ((wrapAngle(offsetPitch) - wrapAngle(myPitch)) / 360.0f);
 
@@ -425,8 +425,8 @@ public class FlightController : MonoBehaviour {
 			else if(landed.steering < -landed.steerIgnoreThreshold) { landed.steering = landed.steering + landed.steerIgnoreThreshold; }
 			else { landed.steering = 0; }
 
-			if(calibrationZ > 0) { myPitch = Mathf.Atan2(accel.x, accel.z) * -57.29578f; }
-			else { myPitch = Mathf.Atan2(accel.x, -accel.z) * 57.29578f; }
+			if(calibrationZ > 0) { myPitch = Mathf.Atan2(accel.x, accel.z) * -Mathf.Rad2Deg; }
+			else { myPitch = Mathf.Atan2(accel.x, -accel.z) * Mathf.Rad2Deg; }
 			
 			calPitch = ((wrapAngle(offsetPitch) - wrapAngle(myPitch)) / 360.0f);
 			
@@ -453,7 +453,7 @@ public class FlightController : MonoBehaviour {
 				thisRigidbody.AddForceAtPosition((this.thisGravity + -thisRigidbody.GetPointVelocity(forceWingLeft.position) * 0.25f + thisTransform.up * 2 * -accelY * wingFriction - thisTransform.forward * relativeLeftWingPosition.y * thisRigidbody.velocity.magnitude * 0.0025f), forceWingLeft.position);
 				thisRigidbody.AddForceAtPosition((this.thisGravity + -thisRigidbody.GetPointVelocity(forceWingRight.position) * 0.25f + thisTransform.up * 2 * accelY * wingFriction - thisTransform.forward * relativeRightWingPosition.y * thisRigidbody.velocity.magnitude * 0.0025f), forceWingRight.position);
 				
-				if(Physics.Raycast(this.transform.position + Vector3.zero, -Vector3.up, out landed.goundHit, 1.5f)) {
+				if(Physics.Raycast(this.transform.position, -Vector3.up, out landed.goundHit, 1.5f)) {
 					if(transform.localEulerAngles.x > 0) { if(transform.localEulerAngles.x < 340) { transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0); } else if(transform.localEulerAngles.x >= 340) { if(transform.localEulerAngles.x < 356) { transform.localEulerAngles = new Vector3(356, transform.localEulerAngles.y, transform.localEulerAngles.z); } } }
 				}
 
@@ -482,8 +482,8 @@ public class FlightController : MonoBehaviour {
 		
 		if(theHit.transform.tag == "CarMesh") { if(!fromBottom) {
 			print("Hit Car Mesh!");
-			if(typeof(Destruction) != null) { Destruction.Car(theHit.transform); }
-			if(typeof(CarPhysics) != null) { CarPhysics.Setup(theHit, this.transform.forward); }
+			Destruction.Car(theHit.transform);
+			CarPhysics.Setup(theHit, this.transform.forward);
 		}  }
 		else if(theHit.transform.tag == "Barrier") { 
 			print("Wrap!");
@@ -516,8 +516,8 @@ public class FlightController : MonoBehaviour {
 		
 		prefabs.loaded = Instantiate(prefabs.explosion, thisTransform.position, thisTransform.rotation) as GameObject;
 		if(prefabs.loaded != null && prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode) {
-			PlanePhysicsExplode newVelocity = prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode;
-			newVelocity.velocity = this.rigidbody.velocity;
+			PlanePhysicsExplode physicsExplode = prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode;
+			physicsExplode.velocity = this.rigidbody.velocity;
 		}
 		if(prefabs.loaded != null && prefabs.invertForward == true) { prefabs.loaded.transform.forward = -prefabs.loaded.transform.forward; }
 		DestroyThis();
@@ -540,15 +540,15 @@ public class FlightController : MonoBehaviour {
 			else { prefabs.loaded = Instantiate(prefabs.splash, thisTransform.position, thisTransform.rotation) as GameObject; }
 			
 			if(prefabs.loaded != null && prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode) {
-				PlanePhysicsExplode newVelocity = prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode;
-				newVelocity.velocity = this.rigidbody.velocity;
+				PlanePhysicsExplode physicsExplode = prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) as PlanePhysicsExplode;
+				physicsExplode.velocity = this.rigidbody.velocity;
 			}
 			
 			prefabs.exploded = true;
 			if(prefabs.loaded != null && prefabs.invertForward == true) { prefabs.loaded.transform.forward = -prefabs.loaded.transform.forward; }
 			ui.gameObjectGUI.SendMessage("crash");
-			if(typeof(CameraController) != null) { CameraController.Crash(); }
-			if(typeof(PlaneShadow) != null) { PlaneShadow.hide = true; }
+			CameraController.Crash();
+			PlaneShadow.hide = true;
 			
 			Debug.Log("Crashed! - From the " + place + "  -  GameMode: " + gameMode.ToString());	
 			
@@ -567,12 +567,12 @@ public class FlightController : MonoBehaviour {
 		calibrationZ = accel.z;
 		
 		if(calibrationZ > 0) {
-			offsetPitch = Mathf.Atan2(accel.x, accel.z) * -57.29578f;
-			offsetYaw = Mathf.Atan2(accel.y, accel.z) * -57.29578f;
+			offsetPitch = Mathf.Atan2(accel.x, accel.z) * -Mathf.Rad2Deg;
+			offsetYaw = Mathf.Atan2(accel.y, accel.z) * -Mathf.Rad2Deg;
 		}
 		else {
-			offsetPitch = Mathf.Atan2(accel.x, -accel.z) * 57.29578f;
-			offsetYaw = Mathf.Atan2(accel.y, -accel.z) * 57.29578f;
+			offsetPitch = Mathf.Atan2(accel.x, -accel.z) * Mathf.Rad2Deg;
+			offsetYaw = Mathf.Atan2(accel.y, -accel.z) * Mathf.Rad2Deg;
 		}
 		
 	}

@@ -886,7 +886,7 @@ using UnityEngine;
 						+ thisTransform.up*2*accelY * wingFriction
 						- (thisTransform.forward * relativeRightWingPosition.y * thisRigidbody.velocity.magnitude * 0.0025f), forceWingRight.position);	
 	
-					if (Physics.Raycast(transform.position + new Vector3(0, 0, 0), -Vector3.up, out landed.goundHit, 1.5f)) {
+					if (Physics.Raycast(transform.position, -Vector3.up, out landed.goundHit, 1.5f)) {
 					
 						if (transform.localEulerAngles.x > 0 && transform.localEulerAngles.x < 340) {
 							Vector3 angles = transform.localEulerAngles;
@@ -1125,12 +1125,12 @@ using UnityEngine;
 				
 			} else prefabs.loaded = (GameObject)Instantiate(prefabs.splash, thisTransform.position, thisTransform.rotation);
 			
-			PlanePhysicsExplode attachFast; 
+			PlanePhysicsExplode physicsExplode; 
 			
 			if (prefabs.loaded != null && prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode)) != null) {
 				
-				attachFast = (PlanePhysicsExplode)prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode));
-				attachFast.velocity = rigidbody.velocity;
+				physicsExplode = (PlanePhysicsExplode)prefabs.loaded.GetComponent(typeof(PlanePhysicsExplode));
+				physicsExplode.velocity = rigidbody.velocity;
 				
 			}
 			

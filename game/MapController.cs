@@ -35,8 +35,8 @@ public class MapController : MonoBehaviour
 	{
 		if (GameObject.Find ("AIRPLANE") != null) {
 			target = GameObject.Find ("AIRPLANE").transform;
-			if (((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightController)) as FlightController)) != null) theFlightController = ((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightController)) as FlightController));
-			if (((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightControllerV2)) as FlightControllerV2)) != null) theFlightControllerV2 = ((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightControllerV2)) as FlightControllerV2));
+			if ((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightController)) as FlightController) != null) theFlightController = GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightController)) as FlightController;
+			if ((GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightControllerV2)) as FlightControllerV2) != null) theFlightControllerV2 = GameObject.Find ("AIRPLANE").GetComponent (typeof(FlightControllerV2)) as FlightControllerV2;
 		}
 		map.left = references.left.position.x;
 		map.right = references.right.position.x;

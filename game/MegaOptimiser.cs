@@ -29,7 +29,6 @@ public class MegaOptimiser
 
 	public virtual  void Update()
 	{
-		bool enabledState = true;
 		if (countDown <= 0)
 		{
 			if (plane != null)
@@ -40,7 +39,7 @@ public class MegaOptimiser
 				{
 					mega.enabled = true;
 				}
-				else if (cacheDistance > distance && mega.enabled == enabledState)
+				else if (cacheDistance > distance && mega.enabled)
 				{
 					mega.enabled = false;
 				}

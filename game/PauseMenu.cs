@@ -23,14 +23,14 @@ public class PauseMenu : MonoBehaviour
 	private	Matrix4x4	svMat;
 	public virtual void Awake ()
 	{
-		if (((GetComponent (typeof(FlightControllerV2)) as FlightControllerV2)) != null) {
-			fc = ((GetComponent (typeof(FlightControllerV2)) as FlightControllerV2));
+		if ((GetComponent (typeof(FlightControllerV2)) as FlightControllerV2) != null) {
+			fc = GetComponent (typeof(FlightControllerV2)) as FlightControllerV2;
 			originalTimeScale = fc.speed.timeScale;
 		}
 		comp = this;
 		showUI = false;
 		Time.timeScale = originalTimeScale;
-		at = (gameObject.GetComponent (typeof(AchievementTracker)) as AchievementTracker);
+		at = gameObject.GetComponent (typeof(AchievementTracker)) as AchievementTracker;
 		silverLining = GameObject.Find ("_SilverLiningSky");
 	}
 	public virtual void FixedUpdate ()
@@ -140,40 +140,40 @@ public class PauseMenu : MonoBehaviour
 				if (GUI.Button (boxButton2, "Back")) gamecenter = false;
 			} else if (graphicsFlag == true) {
 				GUI.Label (boxLabel, String.Concat ("Current graphics tier is \"", Platform.tier, "\". select below to change (this will restart the level)"), uiSkin.customStyles [0]);
-				var levelResfresh = false;
+				var levelRefresh = false;
 				var boxButton7 = boxButton;
 				boxButton7.y -= 20;
 				if (GUI.Button (boxButton7, "High") && Platform.tier != "high") {
 					Platform.tier = "high";
-					levelResfresh = true;
+					levelRefresh = true;
 				}
-				var button1 = (Platform.tier == "high");
+				var highOn = (Platform.tier == "high");
 				var boxTog = boxButton7;
 				boxTog.x += 10;
 				boxTog.y += 15.0f;
 				boxTog.width = 50;
-				GUI.Toggle (boxTog, button1, String.Empty);
+				GUI.Toggle (boxTog, highOn, String.Empty);
 				var boxButton8 = boxButton7;
 				boxButton8.y += 65;
 				if (GUI.Button (boxButton8, "Standard") && Platform.tier != "standard") {
 					Platform.tier = "standard";
-					levelResfresh = true;
+					levelRefresh = true;
 				}
-				var button2 = (Platform.tier == "standard");
+				var standardOn = (Platform.tier == "standard");
 				var boxTog2 = boxTog;
 				boxTog2.y = boxButton8.y + 15;
-				GUI.Toggle (boxTog2, button2, String.Empty);
+				GUI.Toggle (boxTog2, standardOn, String.Empty);
 				var boxButton9 = boxButton8;
 				boxButton9.y += 65;
 				if (GUI.Button (boxButton9, "Low") && Platform.tier != "low") {
 					Platform.tier = "low";
-					levelResfresh = true;
+					levelRefresh = true;
 				}
-				var button3 = (Platform.tier == "low");
+				var lowOn = (Platform.tier == "low");
 				var boxTog3 = boxTog;
 				boxTog3.y = boxButton9.y + 15;
-				GUI.Toggle (boxTog3, button3, String.Empty);
-				if (levelResfresh == true) {
+				GUI.Toggle (boxTog3, lowOn, String.Empty);
+				if (levelRefresh == true) {
 					showUI = false;
 					graphicsFlag = false;
 					Time.timeScale = originalTimeScale;

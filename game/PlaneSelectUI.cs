@@ -169,7 +169,7 @@ public class PlaneSelectUI : MonoBehaviour {
 		UpdatePlanePositions();
 		
 		//check if rate my app is showing
-		if(typeof(RateMyApp) != null && RateMyApp.visible == true)
+		if(RateMyApp.visible == true)
 		{
 			uniFlow.enabled = false;
 		}

@@ -17,7 +17,7 @@ public class RudderMovement : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((bool)ui)
+		if (ui)
 		{
 			if (useYaxis)
 			{
