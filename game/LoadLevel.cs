@@ -7,10 +7,6 @@ public class LoadLevel : MonoBehaviour
     private bool load;
     public string loadLevel;
 
-    public LoadLevel()
-    {
-    }
-
     public virtual void Update()
     {
         if (!load)

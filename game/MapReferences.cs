@@ -9,8 +9,4 @@ public class MapReferences
     public Transform top;
     public Transform bottom;
 
-    public MapReferences()
-    {
-    }
-
 }

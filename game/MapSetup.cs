@@ -15,8 +15,4 @@ public class MapSetup
     public Vector2 blipLocalPos;
     public Vector2 blip;
 
-    public MapSetup()
-    {
-    }
-
 }

@@ -11,8 +11,4 @@ public class MapWayPointSetup
     public Vector2 blipLocalPos;
     public Vector2 blip;
 
-    public MapWayPointSetup()
-    {
-    }
-
 }
