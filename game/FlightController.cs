@@ -209,9 +209,8 @@ public class FlightController : MonoBehaviour {
 			}
 			
 			if(landed.groundDistance < landed.planeHeight) {
-				float newAmount = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight * 5);
 				Vector3 newPosition = transform.position;
-				newPosition.y = newAmount;
+				newPosition.y = Mathf.Lerp(transform.position.y, transform.position.y + (landed.planeHeight - landed.groundDistance), Time.deltaTime * landed.planeHeight * 5);
 				transform.position = newPosition;
 			}
 		}
@@ -736,9 +735,8 @@ public class FlightController : MonoBehaviour {
 			stallDetection.lerpDrop = Mathf.Lerp(stallDetection.lerpDrop, stallDetection.altitudeDrop, Time.fixedDeltaTime * stallDetection.lerpDropSpeed);
 			
 			if(ApplyDrop) {
-				float newAmount = this.transform.position.y - stallDetection.altitudeDrop * Time.fixedDeltaTime;
 				Vector3 newPosition = this.transform.position;
-				newPosition.y = newAmount;
+				newPosition.y = this.transform.position.y - stallDetection.altitudeDrop * Time.fixedDeltaTime;
 				this.transform.position = newPosition;
 			}
 			
@@ -781,14 +779,10 @@ public class FlightController : MonoBehaviour {
 		
 		if(gravity.applyGravityTweaks) {
 			if(gravity.isClimbing) {
-			float originalTweakedMultiplyer = gravity.originalMultiplyer - (gravity.originalMultiplyer * 1f/100f) * ((gravity.climbPercentage * 1f)) * Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) * gravity.multiplyerIntensity * -1f;
-				
-			newSpeedMultiplyer = originalTweakedMultiplyer;
+			newSpeedMultiplyer = gravity.originalMultiplyer - (gravity.originalMultiplyer * 1f/100f) * ((gravity.climbPercentage * 1f)) * Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) * gravity.multiplyerIntensity * -1f;
 			}
 			else if(gravity.isDiving == true) { 
-			float originalTweakedMultiplyer = gravity.originalMultiplyer + (gravity.originalMultiplyer * 1f/100f) * ((gravity.divePercentage * 1f)) * Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) * gravity.multiplyerIntensity * 1f;
-				
-			newSpeedMultiplyer = originalTweakedMultiplyer;
+			newSpeedMultiplyer = gravity.originalMultiplyer + (gravity.originalMultiplyer * 1f/100f) * ((gravity.divePercentage * 1f)) * Vector3.Dot(transform.forward, stallDetection.lowAngleHelper.forward) * gravity.multiplyerIntensity * 1f;
 			}
 			
 			speed.multiplyer = newSpeedMultiplyer;
@@ -835,9 +829,7 @@ public class FlightController : MonoBehaviour {
 	}
 
 	public virtual float MphToCurrent (float mph)  {
-		float tempCurrent = 0;
-		tempCurrent = mph * (1f / speed.uiMultiplyer);
-		return tempCurrent;
+		return mph * (1f / speed.uiMultiplyer);
 	}
 	
 	public virtual void HandleCockpit ()  {

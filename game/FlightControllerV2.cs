@@ -1612,11 +1612,7 @@ using UnityEngine;
 	}
 	
 	virtual public float MphToCurrent(float mph) {
-		float result;
-		
-		result = mph * (1f / speed.uiMultiplier);
-		
-		return result;
+		return mph * (1f / speed.uiMultiplier);
 	}
 	
 	virtual public void HandleCockpit () {
