@@ -72,21 +72,17 @@ public class GuitextPositioning : MonoBehaviour
 			{
 				if(childObjects[j].theGUITexture != null)
 				{
-					int valueX = (int)(gui.pixelOffset.x + childObjects[j].offsetX);
 					Rect inset = childObjects[j].theGUITexture.pixelInset;
-					inset.x = valueX;
-					int valueY = (int)(gui.pixelOffset.y + childObjects[j].offsetY);
-					inset.y = valueY;
+					inset.x = (int)(gui.pixelOffset.x + childObjects[j].offsetX);
+					inset.y = (int)(gui.pixelOffset.y + childObjects[j].offsetY);
 					childObjects[j].theGUITexture.pixelInset = inset;
 				}
 				
 				if(childObjects[j].theGUIText != null)
 				{
-					int valueX1 = (int)(gui.pixelOffset.x + childObjects[j].offsetX);
 					Vector2 childOffset = childObjects[j].theGUIText.pixelOffset;
-					childOffset.x = valueX1;
-					int valueY1 = (int)(gui.pixelOffset.y + childObjects[j].offsetY);
-					childOffset.y = valueY1;
+					childOffset.x = (int)(gui.pixelOffset.x + childObjects[j].offsetX);
+					childOffset.y = (int)(gui.pixelOffset.y + childObjects[j].offsetY);
 					childObjects[j].theGUIText.pixelOffset = childOffset;
 				}
 			}

@@ -8,7 +8,7 @@ public class PlaneSelect : MonoBehaviour
 		if (Input.touchCount > 0 && Time.time > 1.5f) {
 			int x;
 			if (Input.GetTouch (0).phase == TouchPhase.Began) {
-				x = ((int)(Input.GetTouch (0).position.x));
+				x = (int)Input.GetTouch (0).position.x;
 				if (x < Screen.width / 2) {
 					print ("Selected Cessna");
 					SetPrefs ("PLANE", "Cessna");
